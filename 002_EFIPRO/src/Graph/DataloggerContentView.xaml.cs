@@ -1,0 +1,13 @@
+using System.Windows.Controls;
+
+namespace EFI_PRO.Graph
+{
+  public partial class DataloggerContentView: UserControl
+    {
+    public DataloggerContentView()
+    {
+      InitializeComponent();
+    }
+
+    }
+}

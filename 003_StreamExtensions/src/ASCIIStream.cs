@@ -1,0 +1,75 @@
+namespace StreamExtensions
+{
+    public class ASCIIStream : StreamDecorator
+    {
+        #region Constructor and Destructor
+        public ASCIIStream(System.IO.Stream stream)
+            : base(stream)
+        {
+        }
+        #endregion
+
+        #region Methods
+        public override int Read(byte[] buffer, int offset, int count)
+        {
+            int hexCount = count * 2;
+            byte[] hexData = new byte[hexCount];
+
+            int bytesRead = base.Read(hexData, 0, hexCount);
+
+            int j = 0;
+            while ( j < bytesRead)
+            {
+                buffer[offset++] = ConvertByteBack(hexData[j++], hexData[j++]);
+            }
+          
+            return bytesRead / 2 ;                 
+        }
+
+        public override void Write(byte[] buffer, int offset, int count)
+        {
+            int hexCount = count * 2;
+            byte[] hexData = new byte[hexCount];
+
+            byte b;
+            int j = 0;
+            while (j < hexCount)
+            {
+                b = buffer[offset++];
+                hexData[j++] = ConvertByteAlto(b);
+                hexData[j++] = ConvertByteBaixo(b);
+            }
+            
+            base.Write(hexData, 0, hexCount);
+        }
+
+        private byte ConvertByteAlto(byte b)
+        {
+            return ConvertByteBaixo(b >> 4);
+        }
+
+        private byte ConvertByteBaixo(int b)
+        {
+            int i = b & 0x0f;
+            if (i <= 0x09)
+                return (byte)((char)('0') + i);
+
+            else
+                return (byte)((char)('7') + i);
+        }
+
+        private byte ConvertByteBack(byte baixo, byte alto)
+        {
+            return (byte)(ConvertByteBack(baixo) << 4 | ConvertByteBack(alto));
+        }
+
+        private int ConvertByteBack(byte b)
+        {
+            if (b <= '9')
+                return b - '0';
+
+            return b - '7';
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,8 @@
+namespace StreamExtensions
+{
+    public enum Endian
+    {
+        LittleEndian,
+        BigEndian
+    }
+}

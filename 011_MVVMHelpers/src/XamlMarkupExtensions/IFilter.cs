@@ -1,0 +1,7 @@
+namespace MVVMHelpers.XamlMarkupExtensions
+{
+	public interface IFilter
+	{
+		bool Filter(object item);
+	}
+}
