@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace EFI_PRO
+{
+    public partial class App : Application
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System.Windows;
+
+namespace EFI_PRO
+{
+    public partial class MainWindow : Window
+    {
+        public MainWindow()
+        {
+            InitializeComponent();
+        }
+    }
+}
