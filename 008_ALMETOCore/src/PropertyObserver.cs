@@ -108,4 +108,10 @@ namespace ALMETO.Core {
 			return true;
 		}
 	}
+
+	// Observes any INotifyPropertyChanged source; the handlers receive the source itself.
+	public class PropertyObserver : PropertyObserver<INotifyPropertyChanged> {
+		public PropertyObserver(INotifyPropertyChanged propertySource) : base(propertySource) {
+		}
+	}
 }

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq.Expressions;
 using System.Linq;
-using Almeto.Extensions;
+using ALMETO.Core;
+using ObjectExtensions;
 
 namespace Almeto.Mvvm
 {
