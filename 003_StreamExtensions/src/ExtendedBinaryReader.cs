@@ -64,7 +64,7 @@ namespace StreamExtensions
         public virtual int[] ReadInt32s(int count)
         {
             int bufferSize = count * 4;
-            byte[] buffer = ReadBytes(bufferSize);
+            byte[] buffer = ReverseElements(ReadBytes(bufferSize), 4);
 
             int j = 0;
             int[] values = new int[count];
@@ -79,7 +79,7 @@ namespace StreamExtensions
         public virtual uint[] ReadUInt32s(int count)
         {
             int bufferSize = count * 4;
-            byte[] buffer = ReadBytes(bufferSize);
+            byte[] buffer = ReverseElements(ReadBytes(bufferSize), 4);
 
             int j = 0;
             uint[] values = new uint[count];
@@ -94,7 +94,7 @@ namespace StreamExtensions
         public virtual ushort[] ReadUshorts(int count)
         {
             int bufferSize = count * 2;
-            byte[] buffer = ReadBytes(bufferSize);
+            byte[] buffer = ReverseElements(ReadBytes(bufferSize), 2);
             int length = buffer.Length;
 
             int valueSize = length / 2;
@@ -118,7 +118,7 @@ namespace StreamExtensions
         public virtual ushort[,] ReadUshorts(int rowCount, int columnCount)
         {
             int bufferSize = rowCount * columnCount * 2;
-            byte[] buffer = ReadBytes(bufferSize);
+            byte[] buffer = ReverseElements(ReadBytes(bufferSize), 2);
 
             int counter = -2;
             ushort[,] values = new ushort[rowCount, columnCount];
@@ -136,7 +136,7 @@ namespace StreamExtensions
         public virtual ushort[,,] ReadUshorts(int surfaceCount, int rowCount, int columnCount)
         {
             int bufferSize = surfaceCount * rowCount * columnCount * 2;
-            byte[] buffer = ReadBytes(bufferSize);
+            byte[] buffer = ReverseElements(ReadBytes(bufferSize), 2);
 
             int counter = -2;
             ushort[,,] values = new ushort[surfaceCount, rowCount, columnCount];
@@ -259,6 +259,17 @@ namespace StreamExtensions
         protected bool IsDefaultConversion()
         {
             return BitConverter.IsLittleEndian && Endian == Endian.LittleEndian;
+        }
+
+        protected byte[] ReverseElements(byte[] buffer, int elementSize)
+        {
+            if (!IsDefaultConversion())
+            {
+                for (int i = 0; i + elementSize <= buffer.Length; i += elementSize)
+                    Array.Reverse(buffer, i, elementSize);
+            }
+
+            return buffer;
         }
 
         protected byte[] GetReversedBuffer(int size)
