@@ -35,7 +35,9 @@ namespace Almeto.Collections
                 if (_maxItemCount == value)
                     return;
 
+                var oldValue = _maxItemCount;
                 _maxItemCount = value;
+                OnMaxItemCountChanged(oldValue, value);
                 OnPropertyChanged(new PropertyChangedEventArgs("MaxItemCount"));
             }
         }

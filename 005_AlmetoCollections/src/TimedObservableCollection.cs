@@ -68,7 +68,8 @@ namespace Almeto.Collections
             //[3sec ... SetItem ... 3sec] delay will be 6seconds
             item.Timed = false;
 
-            Task.Delay(TimeSpan).ContinueWith(n => item.Timed = true);
+            if (!item.Sticky)
+                Task.Delay(TimeSpan).ContinueWith(n => item.Timed = true);
         }
 
         public TimedItem<T> Last

@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+using Almeto.Mvvm;
+using Xunit;
+
+namespace Tests
+{
+    public class AlmetoMvvmTests
+    {
+        [Fact]
+        public void DelegateCommand_executes_and_asks_can_execute()
+        {
+            var executed = 0;
+            var enabled = false;
+            var command = new DelegateCommand(() => executed++, () => enabled);
+            var changed = 0;
+            command.CanExecuteChanged += (s, e) => changed++;
+
+            Assert.False(command.CanExecute(null));
+            enabled = true;
+            Assert.True(command.CanExecute(null));
+            command.Execute(null);
+            command.CallRaiseCanExecuteChanged();
+
+            Assert.Equal(1, executed);
+            Assert.Equal(1, changed);
+            Assert.True(new DelegateCommand(() => { }).CanExecute(null));
+        }
+
+        [Fact]
+        public void DelegateCommand_of_T_hands_on_its_parameter()
+        {
+            var received = new List<int>();
+            var command = new DelegateCommand<int>(received.Add, n => n > 0);
+
+            Assert.False(command.CanExecute(0));
+            Assert.True(command.CanExecute(3));
+            command.Execute(3);
+
+            Assert.Equal(new[] { 3 }, received);
+            Assert.True(new DelegateCommand<int>(n => { }).CanExecute(-1));
+        }
+    }
+}
