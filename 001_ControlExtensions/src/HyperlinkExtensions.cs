@@ -20,7 +20,7 @@ namespace ControlExtensions
 		///     identifizierte IsProcessNavigation -Abhangigeigenschaft.
 		/// </returns>
 		public static readonly DependencyProperty IsProcessNavigationProperty = DependencyProperty.RegisterAttached(
-			"URINavigation",
+			"IsProcessNavigation",
 			typeof (bool),
 			typeof (HyperlinkExtensions),
 			new PropertyMetadata(false, OnIsProcessNavigationPropertyChanged));

@@ -454,7 +454,7 @@ namespace ControlExtensions
 		/// Der wert der
 		///     Eigenscahft.
 		/// </param>
-		public static void SetWindowVerticalAlignment(Window target, HorizontalAlignment? value)
+		public static void SetWindowVerticalAlignment(Window target, VerticalAlignment? value)
 		{
 			target.SetValue(WindowVerticalAlignmentProperty, value);
 		}
