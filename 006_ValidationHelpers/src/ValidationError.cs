@@ -20,6 +20,10 @@ namespace ValidationHelpers
 
     public enum ErrorLevel
     {
-        Low,Medium,Hight
+        Low,Medium,Hight,
+        CannotSave,
+        Recomendation = Low,
+        Warning = Medium,
+        Required = Hight
     }
 }

@@ -21,16 +21,19 @@ namespace ALMETO.Core
 
         /// <summary>
         /// Obtém valor tipado da linha.
+        /// Obtém a linha associada a este <see cref="IMapaItem{TData, TCarga, TLinha}"/>.
         /// </summary>
         new TLinha Linha { get; }
 
         /// <summary>
         /// Obtém valor tipado da carga.
+        /// Obtém a carga associada a este <see cref="IMapaItem{TData, TCarga, TLinha}"/>.
         /// </summary>
         new TCarga Carga { get; }
 
         /// <summary>
         /// Obtém o valor tipado.
+        /// Obtém o valor associado ao conjunto <see cref="Linha"/> e <see cref="Carga"/> deste <see cref="IMapaItem{TData, TCarga, TLinha}"/>.
         /// </summary>
         new TData Data { get; }
 
@@ -39,21 +42,25 @@ namespace ALMETO.Core
 
     /// <summary>
     /// Representa a classe base para os itens do mapa.
+    /// Representa um link entre uma <see cref="IMapaLinhaItem"/> e outro objeto do tipo <see cref="object"/> que representa a carga.
     /// </summary>
     public interface IMapaItem
     {
         /// <summary>
         /// Obtém o valor da linha.
+        /// Obtém a linha associada a este <see cref="IMapaItem"/>.
         /// </summary>
         object Linha { get; }
 
         /// <summary>
         /// Obtém o valor da carga.
+        /// Obtém a carga associada a este <see cref="IMapaItem"/>.
         /// </summary>
         object Carga { get; }
 
         /// <summary>
         /// Obtém o valor.
+        /// Obtém o valor associado ao conjunto <see cref="Linha"/> e <see cref="Carga"/> deste <see cref="IMapaItem"/>.
         /// </summary>
         object Data { get; }
     }
@@ -66,22 +73,28 @@ namespace ALMETO.Core
     /// Also provides pasivity methods that returns IEnumerable typed variables with the data
     /// on this item.
     /// </para>
+    ///Representa uma linha. As <see cref="IMapaItem{TData, TCarga, TLinha}"/> desta linha podem ser percorridas com um <see cref="IEnumerator"/>.
+    ///Cada linha possue um objeto Linha identificador único.
     /// </summary>
     /// <typeparam name="TData">
     /// The type of the column items time.
+    /// Representa o valor de uma célula do mapa (Tempo injeção, Avanço de ignição).
     /// </typeparam>
     /// <typeparam name="TCarga">
     /// The column carga.
+    /// Representa uma carga na forma (x, y).
     /// </typeparam>
     /// <typeparam name="TLinha">
     /// The row carga.
+    /// Representa uma linha do mapa na forma (y, x).
     /// </typeparam>
-    public interface IMapaLinhaItem<TData, TCarga, TLinha> : IMapaLinhaItem
+    public interface IMapaLinhaItem<TData, TCarga, TLinha> : IMapaLinhaItem, IEnumerable<IMapaItem>, IEnumerable, IEnumerable<IMapaItem<TData, TCarga, TLinha>>
     {
         #region Properties
 
         /// <summary>
         /// Obtém valor tipado da linha.
+        /// A linha ao qual este <see cref="IMapaLinhaItem{TData, TCarga, TLinha}"/> se refere. (x, carga)
         /// </summary>
         new TLinha Linha { get; }
 
@@ -91,9 +104,12 @@ namespace ALMETO.Core
 
         /// <summary>
         /// Obtém ou atribui o dado.
+        /// Recupera uma referencia a um <see cref="IMapaItem"/> no enumerador
+        /// deste <see cref="IMapaLinhaItem{TData, TCarga, TLinha}"/> com a carga igual ao valor especificado.
         /// </summary>
         /// <param name="carga">
         /// A carga que identifica o dado.
+        /// O tipo da carga é livre.
         /// </param>
         /// <returns>
         /// O dado associado em <paramref name="carga"/>.
@@ -113,6 +129,8 @@ namespace ALMETO.Core
 
     /// <summary>
     /// Representa a classe base para as linhas do mapa.
+    ///Representa uma linha. As <see cref="IMapaItem"/> desta linha podem ser percorridas com um <see cref="IEnumerator"/>.
+    ///Cada linha possue um objeto Linha identificador único.
     /// </summary>
     public interface IMapaLinhaItem : IEnumerable<IMapaItem>
     {
@@ -120,6 +138,7 @@ namespace ALMETO.Core
 
         /// <summary>
         /// Obtém o valor da linha.
+        /// A linha ao qual este <see cref="IMapaLinhaItem"/> se refere. (x, carga)
         /// </summary>
         object Linha { get; }
 
@@ -129,9 +148,12 @@ namespace ALMETO.Core
 
         /// <summary>
         /// Obtém ou atribui o dado.
+        /// Recupera uma referencia a um <see cref="IMapaItem"/> no enumerador
+        /// deste <see cref="IMapaLinhaItem"/> com a carga igual ao valor especificado.
         /// </summary>
         /// <param name="carga">
         /// A carga que identifica o dado.
+        /// O tipo da carga é livre.
         /// </param>
         /// <returns>
         /// O dado associado em <paramref name="carga"/>.
@@ -153,18 +175,21 @@ namespace ALMETO.Core
     /// <typeparam name="TLinha">
     /// O tipo da coluna de linha.
     /// </typeparam>
-    public interface IMapa<TData, TCarga, TLinha> : IMapa, IEnumerable<IMapaLinhaItem<TData, TCarga, TLinha>>
+    public interface IMapa<TData, TCarga, TLinha> : IMapa, IEnumerable<IMapaLinhaItem>, IEnumerable, IEnumerable<IMapaLinhaItem<TData, TCarga, TLinha>>
     {
         #region Properties
 
         /// <summary>
         /// Obtém ou atribui o dado.
+        /// Obtém ou define um valor associado a linha e carga deste <see cref="IMapa{TData, TCarga, TLinha}"/>.
         /// </summary>
         /// <param name="linha">
         /// O tempo que identifica a linha.
+        /// Linha x
         /// </param>
         /// <param name="carga">
         /// A carga que identifica a coluna.
+        /// Carga y
         /// </param>
         /// <returns>
         /// O dado na interseção da linha e a coluna especifica pelas cargas.
@@ -173,9 +198,11 @@ namespace ALMETO.Core
 
         /// <summary>
         /// Obtém um item que representa uma linha da mapa.
+        /// Retorna um <see cref="IMapaLinhaItem{TData, TCarga, TLinha}"/> relacionado com a linha (x; y) especificada. 
         /// </summary>
         /// <param name="linha">
         /// O tempo que identifica a linha.
+        /// Representação de uma linha (x; y)
         /// </param>
         /// <returns>
         /// Uma instância de <see cref="IMapaLinhaItem"/> que representa a linha.

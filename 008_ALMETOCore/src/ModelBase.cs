@@ -74,6 +74,10 @@ namespace ALMETO.Core
 			ErrorsContainer.SetErrors(propertyExpression, new Collection<ValidationError> { error });
 		}
 
+		protected void ValidateRange<T>(Expression<Func<T>> propertyExpression, T value, T minimum, T maximum, T def) where T : IComparable<T> {
+			ValidateRange(propertyExpression, value, minimum, maximum, def, ErrorLevel.Required);
+		}
+
 		protected RangeValidationError GetRangeValidationError<T>(T value, T minimum, T maximum, T def, 
 			ErrorLevel level) where T : IComparable<T> {
 			var result = ValidationFunctions.RangeValidation(value, minimum, maximum);
@@ -124,7 +128,7 @@ namespace ALMETO.Core
 		}
 
 		protected ValidationError GetEnumValidationError<TEnum>(TEnum value, ErrorLevel level) {
-			var result = ValidationFunctions.EnumValidation(value);
+			var result = ValidationFunctions.EnumValidation<TEnum>(value);
 			ValidationError error = null;
 			if (result.HasErrors)
 				error = ChoiceValidationError.CreateFromEnum(level, "Escolha inválida!", value);
