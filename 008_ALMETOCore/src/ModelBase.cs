@@ -127,6 +127,10 @@ namespace ALMETO.Core
 			return errors;
 		}
 
+		protected ValidationError ValidateEnum<TEnum>(Expression<Func<TEnum>> propertyExpression, TEnum value) {
+			return ValidateEnum(propertyExpression, value, ErrorLevel.Required);
+		}
+
 		protected ValidationError GetEnumValidationError<TEnum>(TEnum value, ErrorLevel level) {
 			var result = ValidationFunctions.EnumValidation<TEnum>(value);
 			ValidationError error = null;

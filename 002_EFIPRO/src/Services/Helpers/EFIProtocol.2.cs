@@ -1,20 +1,14 @@
 using System;
 using System.Linq;
-using Telerik.Windows.Data;
 using StreamExtensions;
 using System.IO;
 using EFI_PRO.Services.DeviceEFI;
 using ALMETO.Core;
-using EFI_PRO.Extensions;
 using System.Windows;
-using EFI_PRO.Utilities;
 using ALMETO.Infrastructure.Models;
-using ALMETO.Collections;
 using EFI_PRO.Model;
 using EFI_PRO.Settings;
 using System.Diagnostics;
-using AutoMapper;
-using ALMETO.Mvvm;
 using Semver;
 
 namespace EFI_PRO.Services.Helpers
@@ -202,9 +196,7 @@ namespace EFI_PRO.Services.Helpers
 				_ponto = reader.ReadUshorts(10, DefasagemIgnicaoFieldPath);
 				painelConectado = reader.ReadByte(PaienlConectadoFieldPath);
 
-				if (versao == null
-					|| ((device == AlmetoDevice.EfiProV2 || device == AlmetoDevice.EfiLightV2) && versao < VersaoPressaoMaximaMaiorEFI) 
-					|| (device == AlmetoDevice.IsdDtcV2 && versao < VersaoPressaoMaximaMaiorDTC))
+				if (IsVersaoAnterior(device, versao))
 				{
 					ext1Ar = (byte)decimal.Truncate((decimal)(reader.ReadByte(Externo1PressaoMaximaFieldPath) / 10));
 					ext2Ar = (byte)decimal.Truncate((decimal)(reader.ReadByte(Externo2PressaoMaximaFieldPath) / 10));
@@ -342,7 +334,7 @@ namespace EFI_PRO.Services.Helpers
 
 			efi.MapaDefasagem = ConvertToMapaSimplificadoIgnicao( (Enumerable.Range(0, 10).Select(n => new RPM((ushort)(n * DivisorSondaMapa + DivisorSondaMapa))).ToList()), corPontoFiltrado);
 
-			efi.PainelCan = new PainelCan((TipoPainelCan)painelConectado);
+			efi.PainelCan = new Model.PainelCan((TipoPainelCan)painelConectado);
 			efi.Extra = extra;
 			
 

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Net.NetworkInformation;
 using System.Windows;
 using EFI_PRO.Model;
-using EFI_PRO.Resources;
 using EFI_PRO.Services.DeviceEFI;
 using ALMETO.Core;
 using ALMETO.Infrastructure.Models;
@@ -425,8 +424,7 @@ namespace EFI_PRO.Services.Helpers
 
             writer.Write((byte)(efi.PainelCan.TipoPainelCan));
 
-            if (versao == null || (device == AlmetoDevice.EfiProV2 || device == AlmetoDevice.EfiLightV2) && versao < VersaoPressaoMaximaMaiorEFI ||
-                device == AlmetoDevice.IsdDtcV2 && versao < VersaoPressaoMaximaMaiorDTC)
+            if (IsVersaoAnterior(device, versao))
             {
                 writer.Write((byte)(efi.SensorExterno1.PressaoMaxima * 10));
                 writer.Write((byte)(efi.SensorExterno2.PressaoMaxima * 10));
