@@ -25,16 +25,11 @@ namespace LibUsbDotNet
 
         internal event System.Action DataSent;
 
+        // Plugs a device in, so that OpenUsbDevice can find it.
         public static void Attach(UsbDevice device)
         {
             lock (AttachedDevices)
                 AttachedDevices.Add(device);
-        }
-
-        public static void Detach(UsbDevice device)
-        {
-            lock (AttachedDevices)
-                AttachedDevices.Remove(device);
         }
 
         public static UsbDevice OpenUsbDevice(UsbDeviceFinder finder)
