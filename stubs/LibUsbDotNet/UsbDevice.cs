@@ -1,6 +1,7 @@
 // Stand-in for LibUsbDotNet's UsbDevice, written from this repository's callers. There is no USB
-// here: a device is an object plugged in with Attach, and its endpoints carry bytes between the
-// host and the device's own answers.
+// here: a device is an object plugged in with Attach (the engine control unit's stand-in is plugged
+// in from the start) and unplugged with Detach, and its endpoints carry bytes between the host and
+// the device's own answers.
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -11,6 +12,11 @@ namespace LibUsbDotNet
     public abstract class UsbDevice
     {
         private static readonly List<UsbDevice> AttachedDevices = new List<UsbDevice>();
+
+        static UsbDevice()
+        {
+            Attach(new EngineControlUnit.ControlUnit());
+        }
         private readonly Queue<byte> _toHost = new Queue<byte>();
         private readonly int _vid;
         private readonly int _pid;
@@ -32,14 +38,25 @@ namespace LibUsbDotNet
                 AttachedDevices.Add(device);
         }
 
+        // Unplugs a device: it closes, and OpenUsbDevice no longer finds it.
+        public static void Detach(UsbDevice device)
+        {
+            lock (AttachedDevices)
+                AttachedDevices.Remove(device);
+            device.Close();
+        }
+
         public static UsbDevice OpenUsbDevice(UsbDeviceFinder finder)
         {
             lock (AttachedDevices)
                 return AttachedDevices.FirstOrDefault(d => d._vid == finder.Vid && d._pid == finder.Pid);
         }
 
+        // Opening starts with nothing left from an earlier connection.
         public bool Open()
         {
+            lock (_toHost)
+                _toHost.Clear();
             return IsOpen = true;
         }
 
@@ -151,6 +168,10 @@ namespace LibUsbDotNet
 
         public ErrorCode Write(byte[] buffer, int offset, int count, int timeout, out int transferLength)
         {
+            transferLength = 0;
+            if (!_device.IsOpen)
+                return ErrorCode.IoTimedOut;
+
             var data = new byte[count];
             System.Array.Copy(buffer, offset, data, 0, count);
             _device.OnHostWrite(data);
