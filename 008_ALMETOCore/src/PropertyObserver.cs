@@ -56,7 +56,7 @@ namespace ALMETO.Core {
 			return RemoveHandler(propertyName);
 		}
 
-		public void ClearHandlers() {
+		public override void ClearHandlers() {
 			//To avoid InvalidOperationException "Collection was modified"
 			foreach (var propertyName in _propertyToHandlerMap.Keys.ToArray()) {
 				RemoveHandler(propertyName);

@@ -8,6 +8,7 @@ namespace ALMETO.Core {
 		private WeakReference _propertySourceRef;
 		protected abstract bool OnPropertyChanged(string propertyName);
 		protected abstract bool OnAllPropertiesChanged();
+		public abstract void ClearHandlers();
 
 		public PropertyObserverBase(INotifyPropertyChanged propertySource) {
 			_propertySourceRef = new WeakReference(propertySource);

@@ -993,9 +993,7 @@ namespace EFI_PRO.Services.DeviceEFI
                     {
                         byte valor = m.PressaoMaxima;
 
-                        if ((ModeloEquipamento == AlmetoDevice.EfiProV2 || ModeloEquipamento == AlmetoDevice.EfiLightV2) && 
-                                VersaoModulo < EFIProtocol.VersaoPressaoMaximaMaiorEFI ||
-                            (ModeloEquipamento == AlmetoDevice.IsdDtcV2 && VersaoModulo < EFIProtocol.VersaoPressaoMaximaMaiorDTC))
+                        if (EFIProtocol.IsVersaoAnterior(ModeloEquipamento, VersaoModulo))
                         {
                             valor = (byte)(valor * 10);
                         }
@@ -1025,9 +1023,7 @@ namespace EFI_PRO.Services.DeviceEFI
                     {
                         var valor = m.PressaoMaxima;
 
-                        if ((ModeloEquipamento == AlmetoDevice.EfiProV2 || ModeloEquipamento == AlmetoDevice.EfiLightV2) &&
-                                VersaoModulo < EFIProtocol.VersaoPressaoMaximaMaiorEFI ||
-                            (ModeloEquipamento == AlmetoDevice.IsdDtcV2 && VersaoModulo < EFIProtocol.VersaoPressaoMaximaMaiorDTC))
+                        if (EFIProtocol.IsVersaoAnterior(ModeloEquipamento, VersaoModulo))
                         {
                             valor = (byte)(valor * 10);
                         }
@@ -1057,9 +1053,7 @@ namespace EFI_PRO.Services.DeviceEFI
                     {
                         var valor = m.PressaoMaxima;
 
-                        if ((ModeloEquipamento == AlmetoDevice.EfiProV2 || ModeloEquipamento == AlmetoDevice.EfiLightV2) &&
-                                VersaoModulo < EFIProtocol.VersaoPressaoMaximaMaiorEFI ||
-                            (ModeloEquipamento == AlmetoDevice.IsdDtcV2 && VersaoModulo < EFIProtocol.VersaoPressaoMaximaMaiorDTC))
+                        if (EFIProtocol.IsVersaoAnterior(ModeloEquipamento, VersaoModulo))
                         {
                             valor = (byte)(valor * 10);
                         }

@@ -47,6 +47,7 @@ namespace EFI_PRO.Services.DeviceEFI
 
             MapaAtivo = _parameters.MapaAtual;
             ModeloEquipamento = (AlmetoDevice)_parameters.ModeloEquipamento;
+            VersaoModulo = _parameters.VersaoModulo;
             Senha = new byte[4];
         }
 

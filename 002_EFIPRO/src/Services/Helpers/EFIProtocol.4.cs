@@ -24,7 +24,7 @@ namespace EFI_PRO.Services.Helpers
 
         public static readonly SemVersion VersaoPressaoMaximaMaiorDTC = new SemVersion(2, 17, 0);
 
-        private static bool IsVersaoAnterior(AlmetoDevice device, SemVersion versao)
+        public static bool IsVersaoAnterior(AlmetoDevice device, SemVersion versao)
         {
             return versao == null
                 || ((device == AlmetoDevice.EfiProV2 || device == AlmetoDevice.EfiLightV2) && versao.ComparePrecedenceTo(VersaoPressaoMaximaMaiorEFI) < 0)
@@ -153,6 +153,16 @@ namespace EFI_PRO.Services.Helpers
         public static IMapa<OperableCorrecaoBateria, Bateria, RPM> ConvertToMapaCorrecaoBateria(IList<Bateria> cargas, byte[] valores)
         {
             return CriarMapaLinhaUnica(cargas, c => new OperableCorrecaoBateria(FromRaw(valores[c], SomadorCorrecaoBateria, DivisorCorrecaoBateria)));
+        }
+
+        private const int DivisorCorrecaoDecimal = 10;
+
+        /// <summary>
+        /// As correções aprendidas pela sonda, por rotação e carga.
+        /// </summary>
+        public static IMapa<OperableCorrecaoDecimal, TCarga, RPM> ConvertToMapaCorrecaoDecimal<TCarga>(IList<RPM> linhas, IList<TCarga> cargas, ushort[,] valores)
+        {
+            return CriarMapa(linhas, cargas, (l, c) => new OperableCorrecaoDecimal(FromRaw(valores[l, c], SomadorCorrecaoDecimal, DivisorCorrecaoDecimal)));
         }
 
         public static decimal[] ConvertToPontoIgnicao(ushort[] raw)
@@ -552,24 +562,29 @@ namespace EFI_PRO.Services.Helpers
 
         public static Medidores DeserializeMedidores(BinaryReader reader)
         {
-            var medidores = new Medidores
-            {
-                Rpm = reader.ReadUInt16(),
-                Tps = FromRaw(reader.ReadUInt16(), SomadorTps, DivisorTps),
-                Map = FromRaw(reader.ReadUInt16(), SomadorMap, DivisorMap),
-                TemperaturaMotor = FromRaw(reader.ReadByte(), SomadorTemperatura, DivisorTemperatura),
-                TemperaturaAr = FromRaw(reader.ReadByte(), SomadorTemperatura, DivisorTemperatura),
-                Sonda = FromRaw(reader.ReadUInt16(), SomadorSonda, DivisorSonda),
-                Bateria = FromRaw(reader.ReadUInt16(), 0, DivisorBateria),
-                TempoInjecao = FromRaw(reader.ReadUInt16(), SomadorTempoInjecao, DivisorTempoInjecao),
-                PontoIgnicao = CoercePontoIgnicao(reader.ReadUInt16()),
-                Externo1 = reader.ReadUInt16(),
-                Externo2 = reader.ReadUInt16(),
-                Externo3 = reader.ReadUInt16(),
-                Velocidade = FromRaw(reader.ReadUInt16(), SomadorVelocidade, DivisorVelocidade),
-                MapaAtivo = reader.ReadByte(),
-                Alarmes = reader.ReadByte()
-            };
+            return DeserializeMedidores(reader, new Medidores());
+        }
+
+        /// <summary>
+        /// Lê os medidores para dentro de <paramref name="medidores"/>, que avisa de cada valor que mudou.
+        /// </summary>
+        public static Medidores DeserializeMedidores(BinaryReader reader, Medidores medidores)
+        {
+            medidores.Rpm = reader.ReadUInt16();
+            medidores.Tps = FromRaw(reader.ReadUInt16(), SomadorTps, DivisorTps);
+            medidores.Map = FromRaw(reader.ReadUInt16(), SomadorMap, DivisorMap);
+            medidores.TemperaturaMotor = FromRaw(reader.ReadByte(), SomadorTemperatura, DivisorTemperatura);
+            medidores.TemperaturaAr = FromRaw(reader.ReadByte(), SomadorTemperatura, DivisorTemperatura);
+            medidores.Sonda = FromRaw(reader.ReadUInt16(), SomadorSonda, DivisorSonda);
+            medidores.Bateria = FromRaw(reader.ReadUInt16(), 0, DivisorBateria);
+            medidores.TempoInjecao = FromRaw(reader.ReadUInt16(), SomadorTempoInjecao, DivisorTempoInjecao);
+            medidores.PontoIgnicao = CoercePontoIgnicao(reader.ReadUInt16());
+            medidores.Externo1 = reader.ReadUInt16();
+            medidores.Externo2 = reader.ReadUInt16();
+            medidores.Externo3 = reader.ReadUInt16();
+            medidores.Velocidade = FromRaw(reader.ReadUInt16(), SomadorVelocidade, DivisorVelocidade);
+            medidores.MapaAtivo = reader.ReadByte();
+            medidores.Alarmes = reader.ReadByte();
             reader.ReadBytes(6);
             return medidores;
         }
@@ -592,6 +607,40 @@ namespace EFI_PRO.Services.Helpers
             writer.Write(medidores.MapaAtivo);
             writer.Write(medidores.Alarmes);
             writer.Write(new byte[6]);
+        }
+
+        /// <summary>
+        /// Lê os parâmetros: equipamento, mapa atual, versão, quantidade de mapas, senha ativa (bit 0) e
+        /// as calibrações dos sensores MAP e sonda.
+        /// </summary>
+        public static Parameters DeserializeParameters(BinaryReader reader)
+        {
+            var parameters = new Parameters
+            {
+                ModeloEquipamento = reader.ReadUInt16(),
+                MapaAtual = reader.ReadByte(),
+                VersaoModulo = new SemVersion(reader.ReadByte(), reader.ReadByte(), reader.ReadByte()),
+                NumeroMapas = reader.ReadByte(),
+                SenhaAtiva = (reader.ReadByte() & 1) == 1,
+                CalibracaoMAP = reader.ReadUInt16(),
+                CalibracaoSonda = reader.ReadUInt16()
+            };
+            reader.ReadBytes(4);
+            return parameters;
+        }
+
+        public static void SerializeParameters(Parameters parameters, BinaryWriter writer)
+        {
+            writer.Write(parameters.ModeloEquipamento);
+            writer.Write(parameters.MapaAtual);
+            writer.Write((byte)parameters.VersaoModulo.Major);
+            writer.Write((byte)parameters.VersaoModulo.Minor);
+            writer.Write((byte)parameters.VersaoModulo.Patch);
+            writer.Write(parameters.NumeroMapas);
+            writer.Write((byte)(parameters.SenhaAtiva ? 1 : 0));
+            writer.Write(parameters.CalibracaoMAP);
+            writer.Write(parameters.CalibracaoSonda);
+            writer.Write(new byte[4]);
         }
 
         /// <summary>
