@@ -6,6 +6,7 @@ using EFI_PRO.Model;
 using ALMETO.Core;
 using Almeto.Mvvm;
 using ALMETO.Infrastructure.Models;
+using Bico = ALMETO.Core.Bico;
 
 namespace EFI_PRO.Mapa
 {
