@@ -13,7 +13,6 @@ using Microsoft.Research.DynamicDataDisplay.Navigation;
 using ALMETO.Infrastructure;
 using ALMETO.Core;
 using Microsoft.Research.DynamicDataDisplay.PointMarkers;
-using ALMETO.Infrastructure.ViewModels;
 using System.Windows.Input;
 
 namespace EFI_PRO.Mapa.Graph
@@ -97,7 +96,7 @@ namespace EFI_PRO.Mapa.Graph
                 _markers.AddToPlotter(plotter);
                 _selectedMarkers.AddToPlotter(plotter);
                 _viewportHostPanel.AddToPlotter(plotter);
-                Plotter.Children.RemoveAll(typeof(KeyboardNavigation));
+                Plotter.Children.RemoveAll(typeof(Microsoft.Research.DynamicDataDisplay.Navigation.KeyboardNavigation));
             });
         }
 
