@@ -50,6 +50,8 @@ namespace Tests
             var eventos = new List<MatrixCellChangedEventArgs>();
             ((IMatrix)vm).MatrixCellChanged += (s, e) => eventos.Add(e);
             var celula = vm.Linhas[1][vm.Colunas[0]];
+            var propriedades = new List<string>();
+            celula.ModelObject.PropertyChanged += (s, e) => propriedades.Add(e.PropertyName);
 
             celula.Value = 5m;
 
@@ -58,6 +60,7 @@ namespace Tests
             Assert.Same(vm.Linhas[1], evento.Row);
             Assert.Same(vm.Colunas[0], evento.Column);
             Assert.Same(celula, ((IMatrix)vm)[evento.Row, evento.Column]);
+            Assert.Contains("Value", propriedades);
         }
 
         [Fact]

@@ -28,5 +28,12 @@ namespace ALMETO.Infrastructure.Models
         public decimal Maximo { get { return MaximoAngulo; } }
 
         public decimal Minimo { get { return MinimoAngulo; } }
+
+        protected override void RaisePropertyChanged(string propertyName)
+        {
+            base.RaisePropertyChanged(propertyName);
+            if (propertyName == nameof(Angulo))
+                base.RaisePropertyChanged(nameof(Value));
+        }
     }
 }

@@ -28,5 +28,12 @@ namespace ALMETO.Infrastructure.Models
         public decimal Maximo { get { return MaximoPorcentagem; } }
 
         public decimal Minimo { get { return MinimoPorcentagem; } }
+
+        protected override void RaisePropertyChanged(string propertyName)
+        {
+            base.RaisePropertyChanged(propertyName);
+            if (propertyName == nameof(Porcentagem))
+                base.RaisePropertyChanged(nameof(Value));
+        }
     }
 }

@@ -28,5 +28,12 @@ namespace ALMETO.Infrastructure.Models
         public decimal Maximo { get { return MaximoTempo; } }
 
         public decimal Minimo { get { return MinimoTempo; } }
+
+        protected override void RaisePropertyChanged(string propertyName)
+        {
+            base.RaisePropertyChanged(propertyName);
+            if (propertyName == nameof(Tempo))
+                base.RaisePropertyChanged(nameof(Value));
+        }
     }
 }

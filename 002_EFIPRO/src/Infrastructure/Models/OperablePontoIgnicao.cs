@@ -28,5 +28,12 @@ namespace ALMETO.Infrastructure.Models
         public decimal Maximo { get { return MaximoPonto; } }
 
         public decimal Minimo { get { return MinimoPonto; } }
+
+        protected override void RaisePropertyChanged(string propertyName)
+        {
+            base.RaisePropertyChanged(propertyName);
+            if (propertyName == nameof(Ponto))
+                base.RaisePropertyChanged(nameof(Value));
+        }
     }
 }
