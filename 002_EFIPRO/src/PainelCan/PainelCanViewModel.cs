@@ -4,7 +4,6 @@ using Almeto.Mvvm;
 using UIInteractionService.Interfaces;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using EFI_PRO.Comunicacoes;
 using System.Linq.Expressions;
 
 namespace EFI_PRO.PainelCan
