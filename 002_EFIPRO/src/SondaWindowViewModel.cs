@@ -1,0 +1,18 @@
+using EFI_PRO.Services.DeviceEFI;
+using Microsoft.Practices.Prism.Interactivity.InteractionRequest;
+
+namespace EFI_PRO
+{
+    /// <summary>
+    /// A janela da sonda: mostra a leitura da sonda dos medidores do módulo enquanto aberta.
+    /// </summary>
+    internal class SondaWindowViewModel : Notification
+    {
+        public SondaWindowViewModel(Medidores medidores)
+        {
+            Medidores = medidores;
+        }
+
+        public Medidores Medidores { get; private set; }
+    }
+}
