@@ -1,0 +1,14 @@
+using EFI_PRO.Common;
+using EFI_PRO.Model;
+
+namespace EFI_PRO.AjRapidoInjecao
+{
+	internal class AjusteRapidoInjecaoViewModel
+		: ModelViewModel<AjusteRapidoInjecao>
+	{
+		public AjusteRapidoInjecaoViewModel(AjusteRapidoInjecao modelObject)
+			: base(modelObject)
+		{
+		}
+	}
+}
