@@ -15,6 +15,7 @@ namespace Tests
 {
     // The program's device service, reached as the program reaches it (factory, USB connection, stream),
     // against the control unit's stand-in that the LibUsbDotNet stand-in plugs in.
+    [Collection("Unidade")]
     public class DeviceEFITests
     {
         private static readonly byte[] SemSenha = new byte[4];
