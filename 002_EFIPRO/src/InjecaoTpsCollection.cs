@@ -1,0 +1,12 @@
+using System.Collections.ObjectModel;
+using EFI_PRO.Mapa;
+
+namespace EFI_PRO
+{
+    /// <summary>
+    /// As abas dos mapas de injeção x TPS, uma por banca.
+    /// </summary>
+    internal class InjecaoTpsCollection : ObservableCollection<TabItemViewModel<MapaInjecaoTpsViewModel>>
+    {
+    }
+}
