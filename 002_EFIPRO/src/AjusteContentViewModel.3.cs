@@ -59,7 +59,7 @@ namespace EFI_PRO
 
         public TabItemViewModel<ConfiguracoesContentViewModel> ConfiguracoesItem { get; private set; }
 
-        protected void OnRotacaoMaximaChanged()
+        protected void OnRotacaoMaximaChanged(ConfiguracoesInjecao configuracoes = null)
         {
             MapaEFI.CorteArrancada.MaximoRotacaoFinalControle = MapaEFI.ConfiguracoesInjecao.RotacaoMaxima;
         }
@@ -252,43 +252,7 @@ namespace EFI_PRO
                     }
 
                     if (mapa.ConfiguracoesInjecao.TipoMapaInjecao == TipoMapa.Completo)
-                    {
-                        var rpmLinhaBase = mapa.CorrecaoInjecaoRPM.AsGenericEnumerable().First().Linha;
-
-                        foreach (var mapaTempoInjecao in mapa.MapaInjecaoMAPCollection)
-                        {
-                            foreach (var mapaMapRpmItem in mapaTempoInjecao.AsGenericEnumerable())
-                            {
-                                foreach (var mapaMapRpmCell in mapaMapRpmItem.AsGenericEnumerable())
-                                {
-                                    var bateria = ((Correcao) mapa.CorrecaoInjecaoRPM[rpmLinhaBase, mapaMapRpmCell.Linha]).Porcentagem;
-
-                                    mapaMapRpmCell.Data.Tempo = mapaMapRpmCell.Data.Tempo * (1 + ((decimal)bateria / 100));
-                                }
-                            }
-                        }
-
-                        foreach (var mapaTempoInjecao in mapa.MapaInjecaoTPSCollection)
-                        {
-                            foreach (var mapaMapRpmItem in mapaTempoInjecao.AsGenericEnumerable())
-                            {
-                                foreach (var mapaMapRpmCell in mapaMapRpmItem.AsGenericEnumerable())
-                                {
-                                    var bateria = ((Correcao) mapa.CorrecaoInjecaoRPM[rpmLinhaBase, mapaMapRpmCell.Linha]).Porcentagem;
-
-                                    mapaMapRpmCell.Data.Tempo = mapaMapRpmCell.Data.Tempo * (1 + ((decimal)bateria / 100));
-                                }
-                            }
-                        }
-
-                        foreach (var mapaMapRpmItem in mapa.CorrecaoInjecaoRPM.AsGenericEnumerable())
-                        {
-                            foreach (var mapaMapRpmCell in mapaMapRpmItem.AsGenericEnumerable())
-                            {
-                                mapaMapRpmCell.Data.Value = 0;
-                            }
-                        }
-                    }
+                        IncorporarCorrecaoRpm(mapa);
 
                     CopyInjecaoRapida(mapaBasePre, mapa);
                     CopyCorrecaoInjecaoAposPartida(mapaBasePre, mapa);
@@ -300,6 +264,48 @@ namespace EFI_PRO
             }
 
             return mapBaseOpen;
+        }
+
+        /// <summary>
+        /// Leva a correção por rotação para dentro dos mapas de injeção e a zera: o mapa completo já tem a rotação nas linhas.
+        /// </summary>
+        private static void IncorporarCorrecaoRpm(EFI mapa)
+        {
+            var rpmLinhaBase = mapa.CorrecaoInjecaoRPM.AsGenericEnumerable().First().Linha;
+
+            foreach (var mapaTempoInjecao in mapa.MapaInjecaoMAPCollection)
+            {
+                foreach (var mapaMapRpmItem in mapaTempoInjecao.AsGenericEnumerable())
+                {
+                    foreach (var mapaMapRpmCell in mapaMapRpmItem.AsGenericEnumerable())
+                    {
+                        var bateria = ((Correcao) mapa.CorrecaoInjecaoRPM[rpmLinhaBase, mapaMapRpmCell.Linha]).Porcentagem;
+
+                        mapaMapRpmCell.Data.Tempo = mapaMapRpmCell.Data.Tempo * (1 + ((decimal)bateria / 100));
+                    }
+                }
+            }
+
+            foreach (var mapaTempoInjecao in mapa.MapaInjecaoTPSCollection)
+            {
+                foreach (var mapaMapRpmItem in mapaTempoInjecao.AsGenericEnumerable())
+                {
+                    foreach (var mapaMapRpmCell in mapaMapRpmItem.AsGenericEnumerable())
+                    {
+                        var bateria = ((Correcao) mapa.CorrecaoInjecaoRPM[rpmLinhaBase, mapaMapRpmCell.Linha]).Porcentagem;
+
+                        mapaMapRpmCell.Data.Tempo = mapaMapRpmCell.Data.Tempo * (1 + ((decimal)bateria / 100));
+                    }
+                }
+            }
+
+            foreach (var mapaMapRpmItem in mapa.CorrecaoInjecaoRPM.AsGenericEnumerable())
+            {
+                foreach (var mapaMapRpmCell in mapaMapRpmItem.AsGenericEnumerable())
+                {
+                    mapaMapRpmCell.Data.Value = 0;
+                }
+            }
         }
 
         private static async Task<bool> MapaBaseIgnicao(EFI mapa, EFIWizard wizard, IProgress<int> progress)

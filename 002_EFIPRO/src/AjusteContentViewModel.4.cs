@@ -1,5 +1,5 @@
 using EFI_PRO.Model;
-using EFI_PRO.Services;
+using DeviceEFI = EFI_PRO.Services.DeviceEFI;
 using EFI_PRO.Settings;
 using ALMETO.Core;
 using ALMETO.Infrastructure.Models;
@@ -18,7 +18,7 @@ namespace EFI_PRO
         EFI EMap = new EFI(EFISettings.Default.DefaultMapaName);
 
             // Configurações do mapa
-            EMap.VersaoModulo = (SemVersion)"2.17.0";
+            EMap.VersaoModulo = SemVersion.Parse("2.17.0", SemVersionStyles.Strict);
             EMap.Device = DeviceEFI.AlmetoDevice.EfiProV2;
 
             // Linhas
@@ -154,7 +154,7 @@ namespace EFI_PRO
             EMap.CorteArrancada = new CorteArrancada(3500, (decimal)-21, 0, 0, 3500, (decimal)0.1, 6000, (decimal)0.3, 7000, (decimal)1.0, false, 3100, 0);
 
             // Anti-lag
-            EMap.AntiLag = new AntiLag(offset: false, pressure: EFISettings.Default.GetPressure((decimal)0.0, decimalPlaces: 0), rpm: 5000, timeStep1: (decimal)0.0, timeStep2: (decimal)0.0, timeStep3: (decimal)0.0, offsetTime: 0);
+            EMap.AntiLag = new AntiLag(ativo: false, pressaoMinima: EFISettings.Default.GetPressure((decimal)0.0, decimalPlaces: 0), rotacaoMinima: 5000, tempoMaximoAtivacao: (decimal)0.0, pontoIgnicao: (decimal)0.0, tempoInjecao: (decimal)0.0, antiLagTps: 0);
 
             // Nitro
             EMap.Nitro = new Nitro(0, 0);
@@ -225,7 +225,7 @@ namespace EFI_PRO
             };
 
             //Painel CAN
-            EMap.PainelCan = new PainelCan(TipoPainelCan.Racepak);
+            EMap.PainelCan = new Model.PainelCan(TipoPainelCan.Racepak);
             return EMap;
         }
         T[] ToArray<T>(params T[] elements) => elements;

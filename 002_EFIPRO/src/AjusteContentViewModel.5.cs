@@ -5,7 +5,6 @@ using System.Windows.Media.Media3D;
 using EFI_PRO.Model;
 using ALMETO.Core;
 using ALMETO.Infrastructure.Models;
-using ALMETO.Infrastructure.ViewModels;
 using Microsoft.Practices.Prism.ViewModel;
 
 namespace EFI_PRO
