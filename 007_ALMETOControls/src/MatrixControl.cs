@@ -78,8 +78,9 @@ namespace ALMETO.Controls
         /// Locates the one cell for the changed pair: the pair's positions in Rows and Columns
         /// (first match by Equals) are swapped when transposed and shifted by one past the header
         /// row and column. For example, with IsTransposed false, a row item at index 2 and a column
-        /// item at index 0 give Grid.Row 3 and Grid.Column 1. Single throws when no child, or more
-        /// than one, sits at that position, and _grid is used without a null check.
+        /// item at index 0 give Grid.Row 3 and Grid.Column 1. A pair whose row or column is not shown
+        /// is ignored. Single throws when no child, or more than one, sits at that position, and _grid
+        /// is used without a null check.
         /// </summary>
         private void OnMatrixCellChanged(object sender, MatrixCellChangedEventArgs e)
         {
@@ -93,6 +94,10 @@ namespace ALMETO.Controls
 
             var rowIndex = rowValues.IndexOf(row);
             var columnIndex = colValues.IndexOf(col);
+            if (rowIndex < 0 || columnIndex < 0)
+            {
+                return;
+            }
 
             var gridRow = IsTransposed ? columnIndex : rowIndex;
             var gridColumn = IsTransposed ? rowIndex : columnIndex;
