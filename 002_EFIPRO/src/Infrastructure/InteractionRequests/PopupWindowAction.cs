@@ -1,0 +1,57 @@
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Interactivity;
+using Microsoft.Practices.Prism.Interactivity.InteractionRequest;
+
+namespace ALMETO.Infrastructure.InteractionRequests
+{
+    /// <summary>
+    /// Mostra o contexto de um pedido de interação numa janela modal sobre a do elemento, pelo modelo do tipo do
+    /// contexto, de modo que o contexto guarda a resposta do usuário quando o pedido volta. Uma confirmação tem
+    /// OK, que a confirma, e Cancelar; a janela fecha assim que o contexto fica confirmado (também pelos
+    /// comandos do próprio contexto, como gravar uma calibração).
+    /// </summary>
+    public class PopupWindowAction : TriggerAction<FrameworkElement>
+    {
+        public string Title { get; set; }
+
+        protected override void Invoke(object parameter)
+        {
+            var contexto = ((InteractionRequestedEventArgs)parameter).Context;
+            var confirmacao = contexto as Confirmation;
+            var botoes = new StackPanel { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Right };
+            var conteudo = new DockPanel { Margin = new Thickness(8) };
+            DockPanel.SetDock(botoes, Dock.Bottom);
+            conteudo.Children.Add(botoes);
+            conteudo.Children.Add(new ContentPresenter { Content = contexto });
+            var janela = new Window
+            {
+                Title = Title,
+                Content = conteudo,
+                Owner = Window.GetWindow(AssociatedObject),
+                SizeToContent = SizeToContent.WidthAndHeight,
+                WindowStartupLocation = WindowStartupLocation.CenterOwner
+            };
+
+            PropertyChangedEventHandler fecharAoConfirmar = (s, e) =>
+            {
+                if (confirmacao.Confirmed)
+                    janela.Close();
+            };
+            if (confirmacao != null)
+            {
+                var ok = new Button { Content = "OK", IsDefault = true, MinWidth = 80, Margin = new Thickness(4) };
+                ok.Click += (s, e) => confirmacao.Confirmed = true;
+                botoes.Children.Add(ok);
+                confirmacao.PropertyChanged += fecharAoConfirmar;
+            }
+            botoes.Children.Add(new Button { Content = confirmacao != null ? "Cancelar" : "Fechar", IsCancel = true, MinWidth = 80, Margin = new Thickness(4) });
+
+            janela.ShowDialog();
+
+            if (confirmacao != null)
+                confirmacao.PropertyChanged -= fecharAoConfirmar;
+        }
+    }
+}
