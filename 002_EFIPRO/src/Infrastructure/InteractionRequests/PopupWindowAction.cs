@@ -7,14 +7,22 @@ using Microsoft.Practices.Prism.Interactivity.InteractionRequest;
 namespace ALMETO.Infrastructure.InteractionRequests
 {
     /// <summary>
-    /// Mostra o contexto de um pedido de interação numa janela modal sobre a do elemento, pelo modelo do tipo do
-    /// contexto, de modo que o contexto guarda a resposta do usuário quando o pedido volta. Uma confirmação tem
-    /// OK, que a confirma, e Cancelar; a janela fecha assim que o contexto fica confirmado (também pelos
-    /// comandos do próprio contexto, como gravar uma calibração).
+    /// Mostra o contexto de um pedido de interação numa janela sobre a do elemento, pelo modelo do tipo do
+    /// contexto. Modal, o contexto guarda a resposta do usuário quando o pedido volta; não modal (uma notificação
+    /// que acompanha a tela, como a janela da sonda no tempo real), o pedido volta logo. Uma confirmação tem OK,
+    /// que a confirma, e Cancelar; a janela fecha assim que o contexto fica confirmado (também pelos comandos do
+    /// próprio contexto, como gravar uma calibração).
     /// </summary>
     public class PopupWindowAction : TriggerAction<FrameworkElement>
     {
+        public PopupWindowAction()
+        {
+            IsModal = true;
+        }
+
         public string Title { get; set; }
+
+        public bool IsModal { get; set; }
 
         protected override void Invoke(object parameter)
         {
@@ -48,10 +56,16 @@ namespace ALMETO.Infrastructure.InteractionRequests
             }
             botoes.Children.Add(new Button { Content = confirmacao != null ? "Cancelar" : "Fechar", IsCancel = true, MinWidth = 80, Margin = new Thickness(4) });
 
-            janela.ShowDialog();
+            janela.Closed += (s, e) =>
+            {
+                if (confirmacao != null)
+                    confirmacao.PropertyChanged -= fecharAoConfirmar;
+            };
 
-            if (confirmacao != null)
-                confirmacao.PropertyChanged -= fecharAoConfirmar;
+            if (IsModal)
+                janela.ShowDialog();
+            else
+                janela.Show();
         }
     }
 }
