@@ -80,10 +80,10 @@ namespace EFI_PRO.Views
             where TCarga : ModelBase, IOperable, new()
             where TLinha : ModelBase, new()
         {
-            var cargas = mapa.Colunas.Select(n => (double)n.ModelObject.Value).ToList();
-            var celula = mapa.Linhas[0][mapa.Colunas[0]].Operavel;
-            Grafico.Viewport.Visible = new DataRect(cargas.Min(), (double)celula.Minimo,
-                Math.Max(cargas.Max() - cargas.Min(), 1), Math.Max((double)(celula.Maximo - celula.Minimo), 1));
+            var cargas = mapa.Colunas.Select(n => (double)n.ModelObject.Value).DefaultIfEmpty(0).ToList();
+            var valor = new TData();
+            Grafico.Viewport.Visible = new DataRect(cargas.Min(), (double)valor.Minimo,
+                Math.Max(cargas.Max() - cargas.Min(), 1), Math.Max((double)(valor.Maximo - valor.Minimo), 1));
             Grafico.Children.Add(new MapaPlotterElement<TData, TCarga, TLinha>(mapa));
         }
     }
