@@ -376,45 +376,56 @@ namespace EFI_PRO
         }
 
         /// <summary>
-        /// Aplica aos mapas de injeção as correções que o módulo aprendeu com a sonda, linha a linha, até o fim ou até
-        /// que o usuário cancele.
+        /// Aplica aos mapas de injeção as correções que o módulo aprendeu com a sonda, linha a linha, enquanto a janela do
+        /// automapeamento mostra o andamento; fechar a janela antes do fim para o automapeamento.
         /// </summary>
         private async Task Automapeamento(IProgress<int> progress)
         {
             _automapeamentoCancellationTokenSource = new CancellationTokenSource();
             _automapeamentoViewModel = new AutomapeamentoViewModel(_automapeamentoCancellationTokenSource);
+            var aplicacao = AplicarAutomapeamento(progress, _automapeamentoCancellationTokenSource.Token);
             AutomapeamentoInteractionRequest.Raise(_automapeamentoViewModel);
-            if (!_automapeamentoViewModel.Confirmed)
-                return;
-
-            var mapaTps = MapaEFI.MapaInjecaoTPSCollection[0];
-            var mapaMap = MapaEFI.MapaInjecaoMAPCollection[0];
-            var rpms = mapaTps.AsGenericEnumerable().Select(n => n.Linha).ToList();
-            var correcoes = await Task.Run(() => Service.GetTabelaCorrecaoSonda(rpms,
-                mapaTps.AsGenericEnumerable().First().AsGenericEnumerable().Select(n => n.Carga).ToList(),
-                mapaMap.AsGenericEnumerable().First().AsGenericEnumerable().Select(n => n.Carga).ToList()));
-
-            var total = correcoes.Item1.AsGenericEnumerable().Count() + correcoes.Item2.AsGenericEnumerable().Count();
-            var aplicadas = 0;
-            Action linhaAplicada = () =>
-            {
-                _automapeamentoViewModel.Progresso = ++aplicadas * 100 / total;
-                progress.Report(_automapeamentoViewModel.Progresso);
-            };
-            AplicarCorrecoes(mapaTps, correcoes.Item1, _automapeamentoCancellationTokenSource.Token, linhaAplicada);
-            AplicarCorrecoes(mapaMap, correcoes.Item2, _automapeamentoCancellationTokenSource.Token, linhaAplicada);
+            _automapeamentoCancellationTokenSource.Cancel();
+            await aplicacao;
         }
 
-        private static void AplicarCorrecoes<TCarga>(IMapa<AlternableTempoInjecao, TCarga, RPM> mapa, IMapa<OperableCorrecaoDecimal, TCarga, RPM> correcoes,
-            CancellationToken cancelamento, Action linhaAplicada)
+        private async Task AplicarAutomapeamento(IProgress<int> progress, CancellationToken cancelamento)
         {
-            foreach (var linha in mapa.AsGenericEnumerable().Zip(correcoes.AsGenericEnumerable(), Tuple.Create))
+            try
             {
-                cancelamento.ThrowIfCancellationRequested();
-                foreach (var celula in linha.Item1.AsGenericEnumerable().Zip(linha.Item2.AsGenericEnumerable(), Tuple.Create))
-                    celula.Item1.Data.Tempo = celula.Item1.Data.Tempo * (1 + celula.Item2.Data.Porcentagem / 100);
-                linhaAplicada();
+                var mapaTps = MapaEFI.MapaInjecaoTPSCollection[0];
+                var mapaMap = MapaEFI.MapaInjecaoMAPCollection[0];
+                var rpms = mapaTps.AsGenericEnumerable().Select(n => n.Linha).ToList();
+                var correcoes = await Task.Run(() => Service.GetTabelaCorrecaoSonda(rpms,
+                    mapaTps.AsGenericEnumerable().First().AsGenericEnumerable().Select(n => n.Carga).ToList(),
+                    mapaMap.AsGenericEnumerable().First().AsGenericEnumerable().Select(n => n.Carga).ToList()), cancelamento);
+
+                var linhas = AplicarCorrecoes(mapaTps, correcoes.Item1).Concat(AplicarCorrecoes(mapaMap, correcoes.Item2)).ToList();
+                for (int i = 0; i < linhas.Count; i++)
+                {
+                    cancelamento.ThrowIfCancellationRequested();
+                    linhas[i]();
+                    _automapeamentoViewModel.Progresso = (i + 1) * 100 / linhas.Count;
+                    progress.Report(_automapeamentoViewModel.Progresso);
+                    await Task.Yield();
+                }
             }
+            finally
+            {
+                _automapeamentoViewModel.Confirmed = true;
+            }
+        }
+
+        /// <summary>
+        /// A aplicação de cada linha das correções à linha do mapa: o tempo de cada célula cresce a porcentagem da correção.
+        /// </summary>
+        private static IEnumerable<Action> AplicarCorrecoes<TCarga>(IMapa<AlternableTempoInjecao, TCarga, RPM> mapa, IMapa<OperableCorrecaoDecimal, TCarga, RPM> correcoes)
+        {
+            return mapa.AsGenericEnumerable().Zip(correcoes.AsGenericEnumerable(), (linha, correcao) => new Action(() =>
+            {
+                foreach (var celula in linha.AsGenericEnumerable().Zip(correcao.AsGenericEnumerable(), Tuple.Create))
+                    celula.Item1.Data.Tempo = celula.Item1.Data.Tempo * (1 + celula.Item2.Data.Porcentagem / 100);
+            }));
         }
 
         private bool CanAutomapeamento()
