@@ -161,6 +161,7 @@ namespace EFI_PRO
             }
 
             FilePath = null;
+            MapaLido = null;
 
             _verifyForErrors = false;
             UpdateMapaEfi(efi);

@@ -1,6 +1,7 @@
 using EFI_PRO.Model;
 using DeviceEFI = EFI_PRO.Services.DeviceEFI;
 using EFI_PRO.Settings;
+using EFI_PRO.Services.Helpers;
 using ALMETO.Core;
 using ALMETO.Infrastructure.Models;
 using Almeto.Mvvm;
@@ -66,12 +67,12 @@ namespace EFI_PRO
             // Ajuste de tempo de injeção (TPS)
             EMap.MapaInjecaoTPSCollection.Add(CriarMapaLinhasRepetidas<AlternableTempoInjecao, TPS, RPM, decimal>(linhaRpm, linhaTps, n => new AlternableTempoInjecao(n), 2.54m, 2.54m, 2.54m, 2.54m, 2.54m, 2.54m, 2.54m, 2.54m, 2.54m, 2.54m, 2.54m));
             EMap.MapaInjecaoTPSCollection.Add(CriarMapaLinhasRepetidas<AlternableTempoInjecao, TPS, RPM, decimal>(linhaRpm, linhaTps, n => new TempoInjecaoPwm(n, false), 2.54m, 2.54m, 2.54m, 2.54m, 2.54m, 2.54m, 2.54m, 2.54m, 2.54m, 2.54m, 2.54m));
-            EMap.MapaInjecaoTPSCollection.Add(CriarMapaSimplificado<AlternableTempoInjecao, TPS, RPM, decimal>(linhaTps, n => new AlternableTempoInjecao(n), 2.54m));
+            EMap.MapaInjecaoTPSCollection.Add(CriarMapaLinhasRepetidas<AlternableTempoInjecao, TPS, RPM, decimal>(linhaRpm.Take(1).ToArray(), linhaTps, n => new AlternableTempoInjecao(n), Enumerable.Repeat(2.54m, linhaTps.Length).ToArray()));
 
             // Ajuste de tempo de injeção (MAP)
             EMap.MapaInjecaoMAPCollection.Add(CriarMapaLinhasRepetidas<AlternableTempoInjecao, MAP, RPM, decimal>(linhaRpm, cargaMap, n => new AlternableTempoInjecao(n), 0.97m, 0.73m, 0.73m, 0.81m, 0.93m, 1.01m, 1.39m, 1.95m, 2.40m, 3.12m, 3.74m, 4.40m, 4.40m, 4.40m, 4.40m, 4.40m, 4.40m, 4.40m, 4.40m, 4.40m, 4.40m, 4.40m, 4.40m, 4.40m, 4.40m, 4.40m));
             EMap.MapaInjecaoMAPCollection.Add(CriarMapaLinhasRepetidas<AlternableTempoInjecao, MAP, RPM, decimal>(linhaRpm, cargaMap, n => new TempoInjecaoPwm(n, false), 0.86m, 0.73m, 0.73m, 0.81m, 0.86m, 0.93m, 1.37m, 1.76m, 2.02m, 2.36m, 2.70m, 2.90m, 2.95m, 3.00m, 3.05m, 3.10m, 3.15m, 3.20m, 3.25m, 3.30m, 3.35m, 3.40m, 3.45m, 3.50m, 3.55m, 3.60m));
-            EMap.MapaInjecaoMAPCollection.Add(CriarMapaSimplificado<AlternableTempoInjecao, MAP, RPM, decimal>(cargaMap, n => new AlternableTempoInjecao(n), 0m));
+            EMap.MapaInjecaoMAPCollection.Add(CriarMapaLinhasRepetidas<AlternableTempoInjecao, MAP, RPM, decimal>(linhaRpm.Take(1).ToArray(), cargaMap, n => new AlternableTempoInjecao(n), Enumerable.Repeat(0m, cargaMap.Length).ToArray()));
 
             // Ponto RPM
             EMap.MapaPontoRPM = CriarMapaSimplificado<OperablePontoIgnicao, RPM, RPM, decimal>(linhaRpm, n => new OperablePontoIgnicao(n), 18);
@@ -81,6 +82,9 @@ namespace EFI_PRO
 
             // Ponto TPS
             EMap.MapaPontoTPS = CriarMapaSimplificado<OperablePontoIgnicao, TPS, RPM, decimal>(linhaTps, n => new OperablePontoIgnicao(n), 0m);
+
+            // Defasagem
+            EMap.MapaDefasagem = CriarMapaSimplificado<OperablePontoIgnicao, RPM, RPM, decimal>(Enumerable.Range(0, 10).Select(n => new RPM((ushort)(n * EFIProtocol.DivisorSondaMapa + EFIProtocol.DivisorSondaMapa))).ToArray(), n => new OperablePontoIgnicao(n), 0m);
 
             // Correções Temperatura motor
             EMap.MapaInjecaoTemperaturaMotor = CriarMapaSimplificado<OperableCorrecao, Temperatura, RPM, sbyte>(cargaTemperatura, n => new OperableCorrecao(n), 40, 40, 32, 16, 8, 4, 1, 0, -1, -2, 8);

@@ -40,8 +40,8 @@ namespace EFI_PRO
 
         private static readonly FileFilter[] FiltrosMapa =
         {
-            FileFilter.Create(MainWindowStrings.MapaFileFilter, "*" + MapaEfiSemSenhaFileExtension),
-            FileFilter.Create(MainWindowStrings.MapaSenhaFileFilter, "*" + MapaEfiSenhaFileExtension)
+            FileFilter.Create(MainWindowStrings.MapaFileFilter, MapaEfiSemSenhaFileExtension),
+            FileFilter.Create(MainWindowStrings.MapaSenhaFileFilter, MapaEfiSenhaFileExtension)
         };
 
         private bool _pwmEmPorcentagem;
@@ -253,6 +253,7 @@ namespace EFI_PRO
                 try
                 {
                     await ComPwmEmTempo(() => Service.SetMapaEFIAsync(MapaEFI, mapa, _senha, progress));
+                    MapaLido = mapa;
                     return;
                 }
                 catch (UnauthorizedAccessException)
@@ -554,8 +555,9 @@ namespace EFI_PRO
             if (pedido == null)
                 return null;
 
+            var efi = await FileServiceFactory.Instance.FileService.GetWithPasswordAsync(_openingFilePath, pedido.Senha, progress);
             _senhaArquivo = pedido.Senha;
-            return await FileServiceFactory.Instance.FileService.GetWithPasswordAsync(_openingFilePath, _senhaArquivo, progress);
+            return efi;
         }
 
         private void OnAbrirMapa(EFI efi)
@@ -576,7 +578,7 @@ namespace EFI_PRO
 
         private Task Save(IProgress<int> progress)
         {
-            return FilePath == null ? SaveAs(progress) : SalvarEm(FilePath, progress);
+            return FilePath == null ? SaveAs(progress) : SalvarEm(FilePath, _senhaArquivo, progress);
         }
 
         private bool CanSave()
@@ -590,15 +592,16 @@ namespace EFI_PRO
             if (caminho == null)
                 throw new OperationCanceledException();
 
+            var senha = _senhaArquivo;
             if (IsArquivoComSenha(caminho))
             {
                 var pedido = PedirSenha();
                 if (pedido == null)
                     throw new OperationCanceledException();
-                _senhaArquivo = pedido.Senha;
+                senha = pedido.Senha;
             }
 
-            await SalvarEm(caminho, progress);
+            await SalvarEm(caminho, senha, progress);
         }
 
         private bool CanSaveAs()
@@ -606,12 +609,13 @@ namespace EFI_PRO
             return MapaEFI != null;
         }
 
-        private async Task SalvarEm(string caminho, IProgress<int> progress)
+        private async Task SalvarEm(string caminho, string senha, IProgress<int> progress)
         {
             var fileService = FileServiceFactory.Instance.FileService;
             await ComPwmEmTempo(() => IsArquivoComSenha(caminho)
-                ? fileService.SaveWithPasswordAsync(MapaEFI, caminho, _senhaArquivo, progress)
+                ? fileService.SaveWithPasswordAsync(MapaEFI, caminho, senha, progress)
                 : fileService.SaveAsync(MapaEFI, caminho, progress));
+            _senhaArquivo = senha;
             FilePath = caminho;
             _mapaChanged = false;
         }
