@@ -1,6 +1,6 @@
 using System;
 using System.Text;
-using Microsoft.Practices.Prism.Interactivity.InteractionRequest;
+using ALMETO.Infrastructure.InteractionRequests;
 
 namespace EFI_PRO
 {
@@ -8,7 +8,7 @@ namespace EFI_PRO
     /// O pedido de senha: a senha que o usuário digita, como texto (a de um arquivo .pmap) e como os quatro
     /// bytes que o módulo compara (os caracteres em ASCII, completados com zeros).
     /// </summary>
-    internal class PasswordRequestViewModel : Confirmation
+    internal class PasswordRequestViewModel : ConfirmationPopupWindowNotication
     {
         public const int TamanhoSenha = 4;
 

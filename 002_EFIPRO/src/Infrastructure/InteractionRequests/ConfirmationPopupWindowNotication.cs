@@ -3,8 +3,8 @@ using Microsoft.Practices.Prism.Interactivity.InteractionRequest;
 namespace ALMETO.Infrastructure.InteractionRequests
 {
     /// <summary>
-    /// O contexto de uma janela de confirmação: <see cref="Result"/> diz como o usuário a fechou
-    /// (cancelar, até que ele confirme).
+    /// O contexto de uma janela de confirmação, que o usuário confirma com o OK da janela ou cancela:
+    /// <see cref="Result"/> diz como ele a fechou (cancelar, até que ele confirme).
     /// </summary>
     public class ConfirmationPopupWindowNotication : Confirmation
     {

@@ -9,9 +9,10 @@ namespace ALMETO.Infrastructure.InteractionRequests
     /// <summary>
     /// Mostra o contexto de um pedido de interação numa janela sobre a do elemento, pelo modelo do tipo do
     /// contexto. Modal, o contexto guarda a resposta do usuário quando o pedido volta; não modal (uma notificação
-    /// que acompanha a tela, como a janela da sonda no tempo real), o pedido volta logo. Uma confirmação tem OK,
-    /// que a confirma, e Cancelar; a janela fecha assim que o contexto fica confirmado (também pelos comandos do
-    /// próprio contexto, como gravar uma calibração).
+    /// que acompanha a tela, como a janela da sonda no tempo real), o pedido volta logo. Só a confirmação da própria
+    /// janela (<see cref="ConfirmationPopupWindowNotication"/>) tem OK, que a confirma, e Cancelar; as demais janelas
+    /// têm Fechar. A janela fecha assim que o contexto fica confirmado (também pelos comandos do próprio contexto,
+    /// como gravar uma calibração).
     /// </summary>
     public class PopupWindowAction : TriggerAction<FrameworkElement>
     {
@@ -48,13 +49,15 @@ namespace ALMETO.Infrastructure.InteractionRequests
                     janela.Close();
             };
             if (confirmacao != null)
+                confirmacao.PropertyChanged += fecharAoConfirmar;
+            var comOk = contexto is ConfirmationPopupWindowNotication;
+            if (comOk)
             {
                 var ok = new Button { Content = "OK", IsDefault = true, MinWidth = 80, Margin = new Thickness(4) };
                 ok.Click += (s, e) => confirmacao.Confirmed = true;
                 botoes.Children.Add(ok);
-                confirmacao.PropertyChanged += fecharAoConfirmar;
             }
-            botoes.Children.Add(new Button { Content = confirmacao != null ? "Cancelar" : "Fechar", IsCancel = true, MinWidth = 80, Margin = new Thickness(4) });
+            botoes.Children.Add(new Button { Content = comOk ? "Cancelar" : "Fechar", IsCancel = true, MinWidth = 80, Margin = new Thickness(4) });
 
             janela.Closed += (s, e) =>
             {
