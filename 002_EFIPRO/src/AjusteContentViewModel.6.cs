@@ -167,6 +167,8 @@ namespace EFI_PRO
 
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
+                if (_sondaWindowViewModel != null)
+                    _sondaWindowViewModel.Confirmed = true;
                 _isTempoRealAtivo = false;
                 RaisePropertyChanged(() => IsTempoRealAtivo);
                 MapaLido = null;
@@ -448,6 +450,8 @@ namespace EFI_PRO
 
         private void AtivarTempoReal(bool? ativar)
         {
+            if (_sondaWindowViewModel != null)
+                _sondaWindowViewModel.Confirmed = true;
             if (ativar == true)
             {
                 if (Service.MapaAtivo != MapaLido)

@@ -8,11 +8,11 @@ namespace ALMETO.Infrastructure.InteractionRequests
 {
     /// <summary>
     /// Mostra o contexto de um pedido de interação numa janela sobre a do elemento, pelo modelo do tipo do
-    /// contexto. Modal, o contexto guarda a resposta do usuário quando o pedido volta; não modal (uma notificação
+    /// contexto. Modal, o contexto guarda a resposta do usuário quando o pedido volta; não modal (uma janela
     /// que acompanha a tela, como a janela da sonda no tempo real), o pedido volta logo. Só a confirmação da própria
     /// janela (<see cref="ConfirmationPopupWindowNotication"/>) tem OK, que a confirma, e Cancelar; as demais janelas
     /// têm Fechar. A janela fecha assim que o contexto fica confirmado (também pelos comandos do próprio contexto,
-    /// como gravar uma calibração).
+    /// como gravar uma calibração, ou pela tela, como a janela da sonda no fim do tempo real).
     /// </summary>
     public class PopupWindowAction : TriggerAction<FrameworkElement>
     {
@@ -57,7 +57,10 @@ namespace ALMETO.Infrastructure.InteractionRequests
                 ok.Click += (s, e) => confirmacao.Confirmed = true;
                 botoes.Children.Add(ok);
             }
-            botoes.Children.Add(new Button { Content = comOk ? "Cancelar" : "Fechar", IsCancel = true, MinWidth = 80, Margin = new Thickness(4) });
+            var fechar = new Button { Content = comOk ? "Cancelar" : "Fechar", IsCancel = true, MinWidth = 80, Margin = new Thickness(4) };
+            if (!IsModal)
+                fechar.Click += (s, e) => janela.Close();
+            botoes.Children.Add(fechar);
 
             janela.Closed += (s, e) =>
             {
