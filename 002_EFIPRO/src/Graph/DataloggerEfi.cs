@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using EFI_PRO.Services.DeviceEFI;
 
 namespace EFI_PRO.Graph
@@ -12,7 +13,7 @@ namespace EFI_PRO.Graph
         public DataloggerEfi(string nome)
         {
             Nome = nome;
-            Amostras = new List<Medidores>();
+            Amostras = new ObservableCollection<Medidores>();
         }
 
         public string Nome { get; private set; }
