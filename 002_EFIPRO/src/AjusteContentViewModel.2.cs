@@ -373,6 +373,7 @@ namespace EFI_PRO
             TrocarMapaAtivoCommand.RaiseCanExecuteChanged();
             AtivarTempoRealCommand.RaiseCanExecuteChanged();
             RaisePropertyChanged(() => IsTraceEnabled);
+            DataloggerItem.Content.IsTraceEnabled = IsTraceEnabled;
         }
     }
 }

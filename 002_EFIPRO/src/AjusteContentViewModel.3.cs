@@ -78,6 +78,8 @@ namespace EFI_PRO
 
         public TabItemViewModel<ComplementaresContentViewModel> ComplementaresItem { get; private set; }
 
+        public TabItemViewModel<Graph.DataloggerContentViewModel> DataloggerItem { get; private set; }
+
         public string FilePath
         {
             get { return _filePath; }

@@ -179,6 +179,8 @@ namespace EFI_PRO
         {
             RaisePropertyChanged(() => Service);
             RaisePropertyChanged(() => IsTraceEnabled);
+            DataloggerItem.Content.Service = Service;
+            DataloggerItem.Content.IsTraceEnabled = IsTraceEnabled;
             CommandManager.InvalidateRequerySuggested();
         }
 

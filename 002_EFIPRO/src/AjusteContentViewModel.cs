@@ -101,6 +101,7 @@ namespace EFI_PRO
             MapaPwmMapItem = new TabItemViewModel<MapaInjecaoMapViewModel>("Resources/Imagens/mapa_pwm_map.png", MainWindowStrings.PwmMapLabel, null);
             CorrecoesInjecaoItem = new TabItemViewModel<CorrecoesInjecaoContentViewModel>("Resources/Imagens/mapa_injecao.png", MainWindowStrings.MapasInjecaoLabel, null);
             ComplementaresItem = new TabItemViewModel<ComplementaresContentViewModel>("Resources/Imagens/config.png", MainWindowStrings.ComplementaresLabel, null);
+            DataloggerItem = new TabItemViewModel<Graph.DataloggerContentViewModel>(null, DataloggerStrings.DataloggerLabel, new Graph.DataloggerContentViewModel(_uiService));
 
             ConfiguracoesItem.Content = new ConfiguracoesContentViewModel();
             CorrecoesPontoItem.Content = new CorrecoesPontoContentViewModel();
@@ -126,6 +127,7 @@ namespace EFI_PRO
 				CorrecoesInjecaoItem,
 				CorrecoesPontoItem,
 				ComplementaresItem,
+				DataloggerItem,
 			};
 
             ReceberMapaCommand = new AsyncDelegateWithParameterCommand<byte, int, EFI_PRO.Model.EFI>(ReceberMapa, CanReceberMapa, onFinished: OnReceberMapa, onError: OnReceberMapaError);
