@@ -1,12 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using ALMETO.Infrastructure.InteractionRequests;
 using EFI_PRO;
 using EFI_PRO.CalibracaoMap;
 using EFI_PRO.CalibracaoPonto;
 using EFI_PRO.CalibracaoSonda;
 using EFI_PRO.CalibracaoTps;
+using EFI_PRO.Graph;
 using EFI_PRO.Model;
 using EFI_PRO.Services.DeviceEFI;
 using EFI_PRO.Services.Helpers;
@@ -14,12 +18,13 @@ using EFI_PRO.Wizard;
 using EngineControlUnit;
 using LibUsbDotNet;
 using LibUsbDotNet.Main;
+using UIInteractionService.Interfaces;
 using Xunit;
 
 namespace Tests
 {
-    // The tuning screen's wizard and dialogs; the calibrations go through the program's device service to
-    // the control unit's stand-in, which DeviceEFITests share (hence one collection).
+    // The tuning screen's wizard, dialogs and datalogger tab; the calibrations and the dataloggers go through
+    // the program's device service to the control unit's stand-in, which DeviceEFITests share (hence one collection).
     [Collection("Unidade")]
     public class AjusteTests
     {
@@ -115,6 +120,64 @@ namespace Tests
             Assert.True(Unidade.IgnitionLocked);
             calibracao.IsPontoTravado = false;
             Assert.False(Unidade.IgnitionLocked);
+        }
+
+        // The user: answers every confirmation with Resposta and keeps the last error shown.
+        private class Usuario : IUIInteractionService
+        {
+            public bool Resposta;
+            public string Erro;
+            public void ShowMessage(string title, string message, MessageIcon icon) => Erro = message;
+            public bool ConfirmOperation(string title, string message, MessageIcon icon) => Resposta;
+            public void ShowMessage(string title, string message) => throw new NotSupportedException();
+            public bool ConfirmOperation(string title, string message) => throw new NotSupportedException();
+            public bool? ConfirmCancelableOperation(string title, string message) => throw new NotSupportedException();
+            public bool? ConfirmCancelableOperation(string title, string message, MessageIcon icon) => throw new NotSupportedException();
+            public decimal NumericInput(string title, string message) => throw new NotSupportedException();
+            public string StringInput(string title, string message) => throw new NotSupportedException();
+            public string OpenFile(string initialDirectory = null, params FileFilter[] filters) => throw new NotSupportedException();
+            public string OpenDirectory() => throw new NotSupportedException();
+            public IList<string> OpenFiles(string initialDirectory = null, params FileFilter[] filters) => throw new NotSupportedException();
+            public string SaveFile(string initialDirectory = null, string fileName = null, params FileFilter[] filters) => throw new NotSupportedException();
+            public void SendMail(string subject, string body, IEnumerable<string> destinations) => throw new NotSupportedException();
+            public void SendMail(string subject, string body, IEnumerable<string> destinations, IEnumerable<string> attachments) => throw new NotSupportedException();
+        }
+
+        private static async Task Esperar(Func<bool> condicao, Usuario usuario)
+        {
+            var limite = DateTime.Now.AddSeconds(15);
+            while (!condicao())
+            {
+                Assert.Null(usuario.Erro);
+                Assert.True(DateTime.Now < limite, "A condição não se cumpriu a tempo.");
+                await Task.Delay(20);
+            }
+        }
+
+        [Fact]
+        public async Task The_datalogger_tab_lists_the_units_dataloggers_with_their_samples_and_erases_them_only_once_confirmed()
+        {
+            var amostras = new MemoryStream();
+            foreach (var rpm in new ushort[] { 1000, 2000 })
+                EFIProtocol.SerializeMedidores(new Medidores { Rpm = rpm }, new BinaryWriter(amostras));
+            Unidade.Dataloggers.Clear();
+            Unidade.Dataloggers.Add(amostras.ToArray());
+            var usuario = new Usuario();
+            var aba = new DataloggerContentViewModel(usuario) { Service = Servico() };
+
+            aba.ReceberCommand.Execute(null);
+            await Esperar(() => aba.Dataloggers.Count == 1, usuario);
+            Assert.Equal(new ushort[] { 1000, 2000 }, aba.Dataloggers[0].Amostras.Select(n => n.Rpm));
+
+            aba.ApagarCommand.Execute(null);
+            await Esperar(() => aba.ApagarCommand.CanExecute(null), usuario);
+            Assert.Single(Unidade.Dataloggers);
+            Assert.Single(aba.Dataloggers);
+
+            usuario.Resposta = true;
+            aba.ApagarCommand.Execute(null);
+            await Esperar(() => aba.Dataloggers.Count == 0, usuario);
+            Assert.Empty(Unidade.Dataloggers);
         }
 
         [Fact]
