@@ -124,6 +124,15 @@ namespace Tests
 
             efi.CorteDesaceleracao.RotacaoCorteTPS = 7000;
             Assert.Equal(ErrorLevel.CannotSave, efi.CorteDesaceleracao.GetErrors("RotacaoCorteTPS").Cast<ValidationError>().Single().Level);
+
+            var arrancada = efi.CorteArrancada;
+            arrancada.MaximoRotacaoFinalControle = 8000;
+            arrancada.RotacaoFinalControle = 8500;
+            Assert.NotEmpty(arrancada.GetErrors("RotacaoFinalControle"));
+            arrancada.MaximoRotacaoFinalControle = 9000;
+            Assert.Empty(arrancada.GetErrors("RotacaoFinalControle"));
+            arrancada.MaximoRotacaoFinalControle = 8000;
+            Assert.NotEmpty(arrancada.GetErrors("RotacaoFinalControle"));
         }
 
         [Fact]

@@ -85,6 +85,7 @@ namespace EFI_PRO
             }
             else
             {
+                _escalaMap.SetConfiguracoesInjecao(mapa.ConfiguracoesInjecao);
                 _escalaMap.Mapa = mapaEscalaMAP;
             }
             _escalaMap.Linhas[0][_escalaMap.Colunas[0]].CanChangeValue = false;

@@ -241,11 +241,11 @@ namespace EFI_PRO.Model
             {
                 if (value == _maximoRotacaoFinalControle) { return; }
 
-                // Stores and announces the new limit; RotacaoFinalControle reads this field as its
-                // maximum the next time it is set to a different value.
+                // Stores and announces the new limit, then checks the current RotacaoFinalControle
+                // against it.
                 _maximoRotacaoFinalControle = value;
                 RaisePropertyChanged(() => MaximoRotacaoFinalControle);
-                RotacaoFinalControle = _rotacaoFinalControle;
+                ValidateRange(() => RotacaoFinalControle, _rotacaoFinalControle, MinimoRotacaoFinalControle, _maximoRotacaoFinalControle, DefaultRotacaoFinalControle, ErrorLevel.CannotSave);
             }
         }
 

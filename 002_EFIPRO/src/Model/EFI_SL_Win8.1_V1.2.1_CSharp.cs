@@ -71,7 +71,7 @@ namespace EFI_PRO.Model
 		public static readonly decimal MaximoPressaoMinima = EFI_PRO.Settings.EFISettings.Default.GetPressure(new decimal(6));
 		public static readonly decimal MinimoPressaoMinima = EFI_PRO.Settings.EFISettings.Default.GetPressure(-1);
 
-		public static readonly decimal DefaultPressaoMinima = EFI_PRO.Settings.EFISettings.Default.GetPressure(MinimoPressaoMinima);
+		public static readonly decimal DefaultPressaoMinima = MinimoPressaoMinima;
 
 		public const byte DefaultAntiLagTpsAtivacao = 0;
 		public const byte MaximoAntiLagTpsAtivacao = 100;
@@ -419,17 +419,17 @@ namespace EFI_PRO.Model
 		public static readonly decimal MinimoAvisoExcessoPressao = EFI_PRO.Settings.EFISettings.Default.GetPressure(0m);
 		public static readonly decimal MaximoAvisoExcessoPressao = EFI_PRO.Settings.EFISettings.Default.GetPressure(7m);
 
-		public static readonly decimal DefaultAvisoExcessoPressao = EFI_PRO.Settings.EFISettings.Default.GetPressure(MinimoAvisoExcessoPressao);
+		public static readonly decimal DefaultAvisoExcessoPressao = MinimoAvisoExcessoPressao;
 		
 		public static readonly decimal MinimoAvisoTemperaturaMotor = (decimal)EFI_PRO.Settings.EFISettings.Default.GetTemperature(0);
 		public static readonly decimal MaximoAvisoTemperaturaMotor = (decimal)EFI_PRO.Settings.EFISettings.Default.GetTemperature(180);
 
-		public static readonly decimal DefaultAvisoTemperaturaMotor = (decimal)EFI_PRO.Settings.EFISettings.Default.GetTemperature(MinimoAvisoTemperaturaMotor);
+		public static readonly decimal DefaultAvisoTemperaturaMotor = MinimoAvisoTemperaturaMotor;
 		
 		public static readonly decimal MinimoDesligarMotorPressaoOleoMenor = EFI_PRO.Settings.EFISettings.Default.GetPressure(0m);
 		public static readonly decimal MaximoDesligarMotorPressaoOleoMenor = EFI_PRO.Settings.EFISettings.Default.GetPressure(7m);
 
-		public static readonly decimal DefaultDesligarMotorPressaoOleoMenor = EFI_PRO.Settings.EFISettings.Default.GetPressure(MinimoDesligarMotorPressaoOleoMenor);
+		public static readonly decimal DefaultDesligarMotorPressaoOleoMenor = MinimoDesligarMotorPressaoOleoMenor;
 		
 		public const ushort DefaultAvisoExcessoRotacao = 900;
 		public const ushort MinimoAvisoExcessoRotacao = 900;

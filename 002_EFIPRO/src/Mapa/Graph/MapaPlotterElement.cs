@@ -187,7 +187,7 @@ namespace EFI_PRO.Mapa.Graph
                     else
                     {
                         int i = _mapa.Linhas.IndexOf(_mapa.Linhas.FirstOrDefault(n => n.Linha.ModelObject == cellLinha));
-                        if (i > 1)
+                        if (i > 0)
                         {
                             NewLine(_mapa.Linhas[i - 1]);
                         }
