@@ -64,6 +64,16 @@ namespace Tests
             var buffer = new byte[4];
             Assert.Equal(4, ascii.Read(buffer, 0, 4));
             Assert.Equal(new byte[] { 0x00, 0x1F, 0xA5, 0xFF }, buffer);
+
+            var aosPoucos = new ASCIIStream(new TrickleStream(inner.ToArray()));
+            Assert.Equal(new byte[] { 0x00, 0x1F, 0xA5, 0xFF }, new BinaryReader(aosPoucos).ReadBytes(4));
+        }
+
+        [Fact]
+        public void A_table_cut_short_reads_what_there_is_and_zeros_after_it()
+        {
+            var reader = new ExtendedBinaryReader(new MemoryStream(new byte[] { 1, 0, 2, 0, 3 }));
+            Assert.Equal(new ushort[,] { { 1, 2 }, { 3, 0 } }, reader.ReadUshorts(2, 2));
         }
 
         [Fact]
@@ -110,6 +120,13 @@ namespace Tests
         private class UnseekableStream : MemoryStream
         {
             public override bool CanSeek { get { return false; } }
+        }
+
+        // Hands out at most three bytes a read, as a serial line may.
+        private class TrickleStream : MemoryStream
+        {
+            public TrickleStream(byte[] dados) : base(dados) { }
+            public override int Read(byte[] buffer, int offset, int count) { return base.Read(buffer, offset, Math.Min(count, 3)); }
         }
     }
 }

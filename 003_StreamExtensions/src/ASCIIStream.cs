@@ -16,9 +16,11 @@ namespace StreamExtensions
             byte[] hexData = new byte[hexCount];
 
             int bytesRead = base.Read(hexData, 0, hexCount);
+            if (bytesRead % 2 == 1)
+                bytesRead += base.Read(hexData, bytesRead, 1);
 
             int j = 0;
-            while ( j < bytesRead)
+            while ( j + 1 < bytesRead)
             {
                 buffer[offset++] = ConvertByteBack(hexData[j++], hexData[j++]);
             }

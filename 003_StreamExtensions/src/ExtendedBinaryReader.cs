@@ -65,6 +65,7 @@ namespace StreamExtensions
         {
             int bufferSize = count * 4;
             byte[] buffer = ReverseElements(ReadBytes(bufferSize), 4);
+            Array.Resize(ref buffer, bufferSize);
 
             int j = 0;
             int[] values = new int[count];
@@ -80,6 +81,7 @@ namespace StreamExtensions
         {
             int bufferSize = count * 4;
             byte[] buffer = ReverseElements(ReadBytes(bufferSize), 4);
+            Array.Resize(ref buffer, bufferSize);
 
             int j = 0;
             uint[] values = new uint[count];
@@ -119,6 +121,7 @@ namespace StreamExtensions
         {
             int bufferSize = rowCount * columnCount * 2;
             byte[] buffer = ReverseElements(ReadBytes(bufferSize), 2);
+            Array.Resize(ref buffer, bufferSize);
 
             int counter = -2;
             ushort[,] values = new ushort[rowCount, columnCount];
@@ -137,6 +140,7 @@ namespace StreamExtensions
         {
             int bufferSize = surfaceCount * rowCount * columnCount * 2;
             byte[] buffer = ReverseElements(ReadBytes(bufferSize), 2);
+            Array.Resize(ref buffer, bufferSize);
 
             int counter = -2;
             ushort[,,] values = new ushort[surfaceCount, rowCount, columnCount];
