@@ -2,8 +2,8 @@
  * Builds a table inside the templated Grid: grid row 0 and column 0 hold headers for the Columns
  * and Rows items, the corner holds an empty header showing the DataContext, and every other
  * position holds a cell whose content is MatrixSource[row, column]. Applying the template or
- * changing Rows, Columns or IsTransposed rebuilds everything through ResetMatrix. Change
- * notifications from Rows and Columns patch only the affected definitions and children. All
+ * changing Rows, Columns, MatrixSource or IsTransposed rebuilds everything through ResetMatrix.
+ * Change notifications from Rows and Columns patch only the affected definitions and children. All
  * placement goes through SetContentToPlaceHolder, which swaps row and column when transposed, so
  * the add, remove and shift helpers work on logical positions. Single-value changes raised by the
  * matrix source update one existing cell in place.
@@ -58,8 +58,7 @@ namespace ALMETO.Controls
 
         /// <summary>
         /// Moves the MatrixCellChanged subscription from the old source to the new one, so only the
-        /// current source updates cells; the grid is not rebuilt here, so cells built from an
-        /// earlier source keep their contents until the next ResetMatrix.
+        /// current source updates cells, then rebuilds so every cell shows the new source's values.
         /// </summary>
         private void OnMatrixSourceChanged(IMatrix oldValue, IMatrix newValue)
         {
@@ -72,18 +71,24 @@ namespace ALMETO.Controls
             {
                 newValue.MatrixCellChanged += new EventHandler<MatrixCellChangedEventArgs>(OnMatrixCellChanged);
             }
+
+            ResetMatrix();
         }
 
         /// <summary>
         /// Locates the one cell for the changed pair: the pair's positions in Rows and Columns
         /// (first match by Equals) are swapped when transposed and shifted by one past the header
         /// row and column. For example, with IsTransposed false, a row item at index 2 and a column
-        /// item at index 0 give Grid.Row 3 and Grid.Column 1. A pair whose row or column is not shown
-        /// is ignored. Single throws when no child, or more than one, sits at that position, and _grid
-        /// is used without a null check.
+        /// item at index 0 give Grid.Row 3 and Grid.Column 1. Before the grid is built, and for a pair
+        /// whose row or column is not shown, the change is ignored.
         /// </summary>
         private void OnMatrixCellChanged(object sender, MatrixCellChangedEventArgs e)
         {
+            if (_grid == null || Rows == null || Columns == null)
+            {
+                return;
+            }
+
             var row = e.Row;
             var col = e.Column;
 
@@ -156,13 +161,13 @@ namespace ALMETO.Controls
         }
 
         /// <summary>
-        /// Patches the grid for one column change instead of rebuilding; before the template is
-        /// applied there is nothing to patch, and OnApplyTemplate will build from the current
-        /// collections.
+        /// Patches the grid for one column change instead of rebuilding; while the grid is not built
+        /// (before the template is applied, or while Rows or MatrixSource is null) there is nothing to
+        /// patch, and the next ResetMatrix will build from the current collections.
         /// </summary>
         private void ColumnsCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            if (_grid == null)
+            if (_grid == null || Rows == null || MatrixSource == null)
             {
                 return;
             }
@@ -190,12 +195,16 @@ namespace ALMETO.Controls
             }
         }
 
+        /// <summary>
+        /// Each removal shifts the later columns down, so every item of the batch is removed at
+        /// startIndex.
+        /// </summary>
         private void ColumnsRemovedHandler(int startIndex, int count)
         {
             int endIndex = startIndex + count;
             for (var index = startIndex; index < endIndex; index++)
             {
-                OnColumnRemoved(index);
+                OnColumnRemoved(startIndex);
             }
         }
 
@@ -258,11 +267,12 @@ namespace ALMETO.Controls
         }
 
         /// <summary>
-        /// Same dispatch as ColumnsCollectionChanged, applied to rows.
+        /// Same dispatch as ColumnsCollectionChanged, applied to rows; nothing is patched while the
+        /// grid is not built.
         /// </summary>
         private void RowsCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            if (_grid == null)
+            if (_grid == null || Columns == null || MatrixSource == null)
             {
                 return;
             }
@@ -290,7 +300,7 @@ namespace ALMETO.Controls
             int endIndex = startIndex + count;
             for (var index = startIndex; index < endIndex; index++)
             {
-                OnRowRemoved(index);
+                OnRowRemoved(startIndex);
             }
         }
 
@@ -444,7 +454,7 @@ namespace ALMETO.Controls
         }
 
         /// <summary>
-        /// Builds in passes: one definition and header per row item, one header definition, one
+        /// Builds in passes: the two header definitions, one definition and header per row item, one
         /// definition and header per column item, the corner header, then a cell for every row and
         /// column pair. Positions start at 1 because 0 is the header row and column. For example, 2
         /// rows and 3 columns give 3 row definitions, 4 column definitions, 5 headers, 1 corner and
@@ -453,9 +463,9 @@ namespace ALMETO.Controls
         /// </summary>
         private void ConstructMatrix()
         {
-            // With either collection missing the grid stays empty; MatrixSource must be non-null
-            // whenever both collections have items, since every cell reads it.
-            if (Rows == null || Columns == null)
+            // With either collection or MatrixSource missing the grid stays empty, since every cell
+            // reads MatrixSource.
+            if (Rows == null || Columns == null || MatrixSource == null)
             {
                 return;
             }
@@ -464,14 +474,13 @@ namespace ALMETO.Controls
             int column = 0;
 
             CreateColumn(true);
+            CreateRow(true);
 
             foreach (var rowValue in Rows)
             {
                 CreateRow();
                 _grid.Children.Add(CreateHeader(rowValue, RowHeaderTemplate, RowHeaderTemplateSelector, ++row, 0));
             }
-
-            CreateRow(true);
 
             foreach (var columnValue in Columns)
             {
