@@ -577,18 +577,26 @@ namespace ALMETO.Controls
             MoveColumns(index, -1);
         }
 
+        /// <summary>
+        /// The header and cells at grid position oldIndex + 1 are collected first, the positions
+        /// between it and newIndex + 1 shift one step toward the freed slot, and the collected
+        /// children then take position newIndex + 1. For example, moving collection index 0 to 2
+        /// shifts positions 2 and 3 to 1 and 2, and puts position 1 at 3.
+        /// </summary>
         private void OnColumnMoved(int oldIndex, int newIndex)
         {
+            DependencyProperty property = IsTransposed ? Grid.RowProperty : Grid.ColumnProperty;
             var cells = _grid.Children
                              .OfType<ContentControl>()
-                             .Where(n => (int)n.GetValue(Grid.ColumnProperty) == oldIndex);
+                             .Where(n => (int)n.GetValue(property) == oldIndex + 1)
+                             .ToList();
 
             var step = oldIndex < newIndex ? -1 : 1;
-            MoveColumns(oldIndex + 1, newIndex, step);
+            MoveColumns(Math.Min(oldIndex + 2, newIndex + 1), Math.Max(oldIndex, newIndex + 1), step);
 
             foreach (var cell in cells)
             {
-                cell.SetValue(Grid.ColumnProperty, newIndex);
+                cell.SetValue(property, newIndex + 1);
             }
         }
 
@@ -636,18 +644,23 @@ namespace ALMETO.Controls
             MoveRows(index, -1);
         }
 
+        /// <summary>
+        /// Row counterpart of OnColumnMoved; transposed rows lie along grid columns.
+        /// </summary>
         private void OnRowMoved(int oldIndex, int newIndex)
         {
+            DependencyProperty property = IsTransposed ? Grid.ColumnProperty : Grid.RowProperty;
             var cells = _grid.Children
                              .OfType<ContentControl>()
-                             .Where(n => (int)n.GetValue(Grid.RowProperty) == oldIndex);
+                             .Where(n => (int)n.GetValue(property) == oldIndex + 1)
+                             .ToList();
 
             var step = oldIndex < newIndex ? -1 : 1;
-            MoveRows(oldIndex + 1, newIndex, step);
+            MoveRows(Math.Min(oldIndex + 2, newIndex + 1), Math.Max(oldIndex, newIndex + 1), step);
 
             foreach (var cell in cells)
             {
-                cell.SetValue(Grid.RowProperty, newIndex);
+                cell.SetValue(property, newIndex + 1);
             }
         }
 
