@@ -77,8 +77,9 @@ namespace ALMETO.Controls
 
             int column = 0;
 
-            // If we are over the horizontal limit, remove a column and try again
-            if (IsWidthValid(availableSize) == false)
+            // If we are over the horizontal limit, remove columns until the widths fit, and go on
+            // from the column after the child that ended the first row
+            while (IsWidthValid(availableSize) == false && _columnWidths.Count > 1)
             {
                 // Previous line was valid, reset it to its old value
                 UIElement childB;
@@ -95,9 +96,13 @@ namespace ALMETO.Controls
                 
                 // The child that ended the first row is still the enumerator's current item. With
                 // widths 40, 40, 40 in 100, DecreaseColumnCount drops the third column, rebuilds
-                // two columns of 40 from the first two children and returns 0.
-                column = DecreaseColumnCount(child, enumerator, childB.DesiredSize.Width);
+                // two columns of 40 from the first two children and returns 0, so the next child
+                // goes to column 1.
+                column = DecreaseColumnCount(child, enumerator, childB.DesiredSize.Width) + 1;
             }
+
+            if (column >= _columnWidths.Count)
+                column = 0;
 
             // Iterate over the remaining children and assign the new space
             while (enumerator.MoveNext())
@@ -194,10 +199,11 @@ namespace ALMETO.Controls
 
             int row = 0, column = 0;
             // Children are placed in the same order and with the same wrapping as the height pass,
-            // so each child lands in the row that was sized for it.
+            // so each child lands in the row that was sized for it; children that the last measure
+            // did not lay out (added before a zero-width measure) are left unarranged.
             foreach (UIElement child in this.InternalChildren)
             {
-                if (AnalyzeChild(child))
+                if (AnalyzeChild(child) && row < _rowHeights.Count)
                 {
                     child.Arrange(new Rect(
                         columnX[column],
@@ -232,8 +238,8 @@ namespace ALMETO.Controls
 
             int position = _columnWidths.Count - 1;
             _columnWidths.RemoveAt(position);
-            // All remaining widths restart at zero and are rebuilt from the children before the
-            // given child, wrapping every Count children.
+            // All remaining widths restart at zero and are rebuilt from the visible children before
+            // the given child, wrapping every Count children.
             for (int i = 0; i < position; ++i)
                 _columnWidths[i] = 0;
 
@@ -243,6 +249,9 @@ namespace ALMETO.Controls
             // positioned there.
             while (enumerator.MoveNext() && enumerator.Current != child)
             {
+                if (AnalyzeChild((UIElement)enumerator.Current) == false)
+                    continue;
+
                 Size childSize = ((UIElement)enumerator.Current).DesiredSize;
 
                 if (childSize.Width > _columnWidths[column])
