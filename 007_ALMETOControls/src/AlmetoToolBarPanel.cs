@@ -87,8 +87,8 @@ namespace ALMETO.Controls
         {
             _maxHeight = 0;
 
-            // Starts at the full available width and drops by each item's desired width.
-            Size remainingSize = availableSize;
+            // Adds up each item's desired width; an infinite available width stays out of the sum.
+            double itemsWidth = 0;
             for (int i = 0; i < InternalChildren.Count; ++i)
             {
                 UIElement child = InternalChildren[i];
@@ -97,7 +97,7 @@ namespace ALMETO.Controls
                     // Every item is measured against the full available size, not the space still
                     // left.
                     child.Measure(availableSize);
-                    remainingSize.Width = remainingSize.Width - child.DesiredSize.Width;
+                    itemsWidth = itemsWidth + child.DesiredSize.Width;
                     _maxHeight = Math.Max(_maxHeight, child.DesiredSize.Height);
                 }
             }
@@ -110,10 +110,9 @@ namespace ALMETO.Controls
             if (SmallLogo != null)
                 SmallLogo.Measure(infSize);
 
-            // Available width minus remaining width is the summed width of the items. Example:
-            // available 500 with items of 120 and 80 leaves 300 remaining, giving a desired width
-            // of 200.
-            availableSize.Width -= remainingSize.Width;
+            // The desired width is the summed width of the items. Example: available 500 with items
+            // of 120 and 80 gives a desired width of 200.
+            availableSize.Width = itemsWidth;
             availableSize.Height = _maxHeight;
 
             return availableSize;
