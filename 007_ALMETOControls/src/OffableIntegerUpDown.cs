@@ -96,7 +96,7 @@ namespace ALMETO.Controls
 
         protected override int? ConvertTextToValue(string text)
         {
-            if (IsOffable && _offValueComparisonFunc(Value, Minimum))
+            if (IsOffable && text == OffString)
             {
                 return Minimum;
             }
