@@ -27,21 +27,16 @@ namespace MVVMHelpers.XamlMarkupExtensions
 
         public override object ProvideValue(IServiceProvider serviceProvider)
         {
-            var stringConverter  = StringTypeConverter;
+            var castTypeConverter = TypeDescriptor.GetConverter(CastType);
 
-            // A null Value, or a CastType the string converter reports it cannot produce, makes
-            // the extension supply null instead of throwing.
-            if (Value != null && stringConverter.CanConvertTo(CastType))
+            // A null Value, or a CastType whose converter reports it cannot read a string, makes
+            // the extension supply null instead of throwing. XAML text is culture-invariant.
+            if (Value != null && castTypeConverter.CanConvertFrom(typeof(string)))
             {
-                return stringConverter.ConvertTo(Value, CastType);
+                return castTypeConverter.ConvertFromInvariantString(Value);
             }
 
             return null;
         }
-
-        /// <summary>
-        /// Looked up once and shared by every instance.
-        /// </summary>
-        private static readonly TypeConverter StringTypeConverter = TypeDescriptor.GetConverter(typeof(string));
     }
 }

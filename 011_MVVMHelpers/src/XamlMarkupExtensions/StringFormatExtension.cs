@@ -5,6 +5,7 @@
 namespace MVVMHelpers.XamlMarkupExtensions
 {
     using System;
+    using System.Globalization;
     using System.Windows.Markup;
 
     public class StringFormatExtension : MarkupExtension
@@ -33,8 +34,8 @@ namespace MVVMHelpers.XamlMarkupExtensions
         {
             // XAML values arrive as strings, so the conversion matters. With Format "{0:F2}",
             // Value "3.14159" and ValueType double, the result is "3.14"; without ValueType the
-            // string is printed unchanged.
-            var formatValue = ValueType != null ? Convert.ChangeType(Value, ValueType) : Value;
+            // string is printed unchanged. XAML text is culture-invariant, so it is read that way.
+            var formatValue = ValueType != null ? Convert.ChangeType(Value, ValueType, CultureInfo.InvariantCulture) : Value;
             return string.Format(Format, formatValue);
         }
     }
