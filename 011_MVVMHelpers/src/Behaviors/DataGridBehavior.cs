@@ -41,7 +41,7 @@ namespace MVVMHelpers.Behaviors
 
             if (AssociatedObject.ItemContainerGenerator.Status == GeneratorStatus.ContainersGenerated)
             {
-                _rowHeader = FindChild<DataGridRowHeader>(AssociatedObject);
+                AddRowHeaderHandlers();
             }
             else
             {
@@ -81,6 +81,8 @@ namespace MVVMHelpers.Behaviors
         {
             base.OnDetaching();
 
+            AssociatedObject.Loaded -= OnLoaded;
+            AssociatedObject.ItemContainerGenerator.StatusChanged -= OnItemContainerGeneratorStatusChanged;
             if (_rowHeader != null)
             {
                 _rowHeader.LayoutUpdated -= OnRowHeaderLayoutUpdated;

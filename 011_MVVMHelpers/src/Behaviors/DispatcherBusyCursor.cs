@@ -55,6 +55,7 @@ namespace MVVMHelpers.Behaviors
             AssociatedObject.Dispatcher.Hooks.OperationAborted -= Hooks_OperationAborted;
 
             _timer.Tick -= OnTimerTick;
+            _timer.Stop();
             _timer = null;
         }
 

@@ -46,9 +46,12 @@ namespace MVVMHelpers.Behaviors
                 grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
                 grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
 
+                // The window gives up its content first, or the new content control cannot take it.
+                var content = window.Content;
+                window.Content = null;
                 var contentControl = new ContentControl()
                 {
-                    Content = window.Content,
+                    Content = content,
                     ContentTemplate = window.ContentTemplate,
                     ContentTemplateSelector = window.ContentTemplateSelector,
                 };
@@ -68,6 +71,7 @@ namespace MVVMHelpers.Behaviors
 
             _canvas.MouseMove -= OnMouseMove;
             _canvas.MouseLeftButtonUp -= OnMouseLeftButtonUp;
+            (_canvas.Parent as Panel)?.Children.Remove(_canvas);
         }
 
         #region Properties

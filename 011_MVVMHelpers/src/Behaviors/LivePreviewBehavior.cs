@@ -33,11 +33,15 @@ namespace MVVMHelpers.Behaviors
         protected override void OnDetaching()
         {
             base.OnDetaching();
+            AssociatedObject.ItemContainerGenerator.StatusChanged -= OnStatusChanged;
             int count = AssociatedObject.Items.Count;
             for (int i = 0; i < count; i++)
             {
-                var item = AssociatedObject.ItemContainerGenerator.ContainerFromIndex(i);
+                var item = AssociatedObject.ItemContainerGenerator.ContainerFromIndex(i) as ComboBoxItem;
+                if (item == null)
+                    continue;
                 IsHighlightedPropertyDescriptor.RemoveValueChanged(item, OnIsHighlightedChanged);
+                item.PreviewMouseUp -= OnPreviewMouseUp;
             }
         }
 
