@@ -46,7 +46,7 @@ namespace MVVMHelpers.Behaviors
 
         private void CommandCanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = Command.CanExecute(e.Parameter);
+            e.CanExecute = Command != null && Command.CanExecute(e.Parameter);
         }
 
         private void CommandExecuted(object sender, ExecutedRoutedEventArgs e)

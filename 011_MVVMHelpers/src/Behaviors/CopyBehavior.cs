@@ -1,8 +1,8 @@
 /*
  * Handles the Copy command on an element by placing CopyData on the clipboard. When a
  * DataObjectFactory is set, it decides both whether Copy is enabled and what data object is
- * written, using DefaultDataFormat. Otherwise Copy is enabled only while the clipboard already
- * holds data in that format, and the data is wrapped in a plain DataObject.
+ * written, using DefaultDataFormat. Otherwise Copy is enabled only while CopyData is set, and the
+ * data is wrapped in a plain DataObject.
  */
 namespace MVVMHelpers.Behaviors
 {
@@ -53,9 +53,8 @@ namespace MVVMHelpers.Behaviors
                 return;
             }
 
-            // Without a factory, the check looks at what is already on the clipboard, not at
-            // CopyData, so nothing needs to be bound for Copy to be enabled.
-            e.CanExecute = Clipboard.ContainsData(format);
+            // Without a factory, Copy is enabled exactly when there is CopyData to copy.
+            e.CanExecute = copy != null;
         }
 
         private void CopyExecuted(object sender, ExecutedRoutedEventArgs e)

@@ -73,7 +73,7 @@ namespace MVVMHelpers.Behaviors
             }
 
             var command = Command;
-            if (command.CanExecute(value))
+            if (command != null && command.CanExecute(value))
             {
                 command.Execute(value);
             }
