@@ -35,7 +35,8 @@ namespace MVVMHelpers.Behaviors
 
                 var nextCell = GetNewCell();
 
-                AssociatedObject.CurrentCell = new DataGridCellInfo(nextCell);
+                if (nextCell != null)
+                    AssociatedObject.CurrentCell = new DataGridCellInfo(nextCell);
             }
         }
 
@@ -45,13 +46,16 @@ namespace MVVMHelpers.Behaviors
 
             var nextCell = GetNewCell();
 
-            AssociatedObject.CurrentCell = new DataGridCellInfo(nextCell);
+            if (nextCell != null)
+                AssociatedObject.CurrentCell = new DataGridCellInfo(nextCell);
         }
 
         public DataGridCell GetNewCell()
         {
             var rowIndex = AssociatedObject.Items.Count - 1;
             var columnIndex = 0;
+            if (rowIndex < 0)
+                return null;
 
             return GetCell(rowIndex, columnIndex);
         }
@@ -62,10 +66,12 @@ namespace MVVMHelpers.Behaviors
             if (rowContainer != null)
             {
                 var presenter = GetVisualChild<DataGridCellsPresenter>(rowContainer);
+                if (presenter == null)
+                    return null;
                 var cell = (DataGridCell)presenter.ItemContainerGenerator.ContainerFromIndex(column);
                 if (cell == null)
                 {
-                    AssociatedObject.ScrollIntoView(rowContainer, AssociatedObject.Columns[column]);
+                    AssociatedObject.ScrollIntoView(rowContainer.Item, AssociatedObject.Columns[column]);
                     cell = (DataGridCell)presenter.ItemContainerGenerator.ContainerFromIndex(column);
                 }
                 return cell;

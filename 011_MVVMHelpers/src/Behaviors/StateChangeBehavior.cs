@@ -21,12 +21,21 @@ namespace MVVMHelpers.Behaviors
             SetValue(ValueToStateItemsPropertyKey, new ValueToStateCollection());
         }
 
+        protected override void OnAttached()
+        {
+            base.OnAttached();
+            // A value that arrived before the element did is applied now.
+            OnBindingChanged(this, new DependencyPropertyChangedEventArgs(BindingProperty, null, Binding));
+        }
+
         private static void OnBindingChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             if (e.NewValue == null)
                 return;
 
             var behavior = (StateChangeBehavior)d;
+            if (behavior.AssociatedObject == null)
+                return;
             var items = behavior.ValueToStateItems;
             items.PreparareToKeyType(e.NewValue.GetType());
             var stateName = items.GetStateName(e.NewValue);

@@ -146,7 +146,7 @@ namespace MVVMHelpers.Behaviors
 			Storyboard.SetTarget(animationY, _scaleTransform);
 			Storyboard.SetTargetProperty(animationY, new PropertyPath(ScaleTransform.ScaleYProperty));
 			
-			_storyboard = new Storyboard();
+			_storyboard = new Storyboard { AutoReverse = true };
 			_storyboard.Children.Add(animationX);
 			_storyboard.Children.Add(animationY);
 		}

@@ -16,6 +16,22 @@ namespace MVVMHelpers.Behaviors
 			AssociatedObject.SetCurrentValue(UIElement.VisibilityProperty, Visibility.Collapsed);
 
 			Window window = Window.GetWindow(this.AssociatedObject);
+			if (window == null)
+			{
+				// Attached in markup before the element is in a window: the window is hooked once it loads.
+				if (AssociatedObject is FrameworkElement element) element.Loaded += OnLoaded;
+				return;
+			}
+
+			window.PreviewKeyDown += OnKeyDown;
+			window.PreviewKeyUp += OnKeyUp;
+		}
+
+		private void OnLoaded(object sender, RoutedEventArgs e)
+		{
+			((FrameworkElement)sender).Loaded -= OnLoaded;
+
+			Window window = Window.GetWindow(this.AssociatedObject);
 			if (window == null) return;
 
 			window.PreviewKeyDown += OnKeyDown;
@@ -26,6 +42,7 @@ namespace MVVMHelpers.Behaviors
 		{
 			base.OnDetaching();
 
+			if (AssociatedObject is FrameworkElement element) element.Loaded -= OnLoaded;
 			Window window = Window.GetWindow(this.AssociatedObject);
 			if (window == null) return;
 
