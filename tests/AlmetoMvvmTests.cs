@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Almeto.Mvvm;
 using Xunit;
 
@@ -38,6 +39,13 @@ namespace Tests
 
             Assert.Equal(new[] { 3 }, received);
             Assert.True(new DelegateCommand<int>(n => { }).CanExecute(-1));
+        }
+
+        [Fact]
+        public void Commands_of_a_value_type_answer_a_null_parameter_with_its_default()
+        {
+            Assert.False(new DelegateCommand<int>(n => { }, n => n > 0).CanExecute(null));
+            Assert.True(new AsyncDelegateWithParameterCommand<byte, int>((mapa, progress) => Task.CompletedTask, mapa => mapa == 0).CanExecute(null));
         }
     }
 }

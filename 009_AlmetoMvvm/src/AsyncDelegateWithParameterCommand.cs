@@ -32,7 +32,7 @@ namespace Almeto.Mvvm
 
         public override bool CanExecute(object parameter)
         {
-            return !_isExecuting && (_canExecute == null || _canExecute((TParameter)parameter));
+            return !_isExecuting && (_canExecute == null || _canExecute(parameter == null ? default(TParameter) : (TParameter)parameter));
         }
 
         public override async void Execute(object parameter)

@@ -24,7 +24,7 @@ namespace Almeto.Mvvm
 
         public override bool CanExecute(object parameter)
         {
-            return _canExecuteFunc((T)parameter);
+            return _canExecuteFunc(parameter == null ? default(T) : (T)parameter);
         }
 
         public override void Execute(object parameter)
