@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using System.Threading.Tasks;
 using Almeto.Mvvm;
 using Xunit;
@@ -46,6 +47,24 @@ namespace Tests
         {
             Assert.False(new DelegateCommand<int>(n => { }, n => n > 0).CanExecute(null));
             Assert.True(new AsyncDelegateWithParameterCommand<byte, int>((mapa, progress) => Task.CompletedTask, mapa => mapa == 0).CanExecute(null));
+        }
+
+        [Theory]
+        [InlineData(true, new[] { "5", "2" })]
+        [InlineData(false, new[] { "2", "5" })]
+        public void CollectionSynchronizer_replaces_the_converted_item(bool keepOrdering, string[] expected)
+        {
+            var first = new List<int> { 1, 2 };
+            var second = new List<object>();
+            var synchronizer = new CollectionSynchronizer(first, second, keepOrdering: keepOrdering) { FirstToSecondConverter = n => n.ToString() };
+            synchronizer.Sync();
+
+            // first[0] = 5, as its collection observer hands it on (the event managers don't run under Mono)
+            first[0] = 5;
+            typeof(CollectionSynchronizer).GetMethod("OnFirstReplace", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(synchronizer, new object[] { new[] { 1 }, new[] { 5 }, 0 });
+
+            Assert.Equal<object>(expected, second);
         }
     }
 }

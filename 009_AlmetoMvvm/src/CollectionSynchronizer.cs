@@ -284,7 +284,7 @@ namespace Almeto.Mvvm
             {
                 var oldItem = oldItems[i];
                 var newItem = newItems[i];
-                destination.Remove(oldItem);
+                destination.Remove(converter != null ? converter(oldItem) : oldItem);
 
                 var addItem = converter != null ? converter(newItem) : newItem;
                 destination.Add(addItem);
@@ -299,7 +299,7 @@ namespace Almeto.Mvvm
             {
                 var oldItem = oldItems[i];
                 var newItem = newItems[i];
-                destination.Remove(oldItem);
+                destination.Remove(converter != null ? converter(oldItem) : oldItem);
 
                 var addItem = converter != null ? converter(newItem) : newItem;
                 destination.Insert(index++, addItem);
