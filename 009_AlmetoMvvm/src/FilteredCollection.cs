@@ -57,6 +57,7 @@ namespace Almeto.Mvvm
 
         protected virtual void OnSelectorChanged(Func<TItem, bool> oldValue, Func<TItem, bool> newValue)
         {
+            OnReset();
         }
 
         #endregion
@@ -137,6 +138,7 @@ namespace Almeto.Mvvm
 
         protected override void OnAdd(IList addedItems, int startIndex)
         {
+            ShiftIndexes(startIndex, addedItems.Count);
             var i = 0;
             while (i < addedItems.Count)
             {
@@ -165,6 +167,8 @@ namespace Almeto.Mvvm
                 ++i;
                 ++startIndex;
             }
+
+            ShiftIndexes(startIndex, -removedItems.Count);
         }
 
         protected override void OnMove(IList movedItems, int oldStartIndex, int newStartIndex)
@@ -176,6 +180,11 @@ namespace Almeto.Mvvm
                 if (Selector(item) && Data.Contains(oldStartIndex))
                 {
                     MoveItem(item, oldStartIndex, newStartIndex);
+                }
+                else
+                {
+                    ShiftIndexes(oldStartIndex + 1, -1);
+                    ShiftIndexes(newStartIndex, 1);
                 }
                  
                 ++i;
@@ -218,7 +227,7 @@ namespace Almeto.Mvvm
         protected void AddItem(TItem item, int index)
         {
             Data.Add(index);
-            CollectionNotifier.OnAdd(item, index);
+            CollectionNotifier.OnAdd(item, GetPosition(index));
 
             RaiseCountChanged();
         }
@@ -226,17 +235,34 @@ namespace Almeto.Mvvm
         protected void RemoveItem(TItem item, int index)
         {
             Data.Remove(index);
-            CollectionNotifier.OnRemove(item, index);
+            CollectionNotifier.OnRemove(item, GetPosition(index));
 
             RaiseCountChanged();
         }
 
         protected void MoveItem(TItem item, int oldIndex, int newIndex)
         {
+            var oldPosition = GetPosition(oldIndex);
             Data.Remove(oldIndex);
+            ShiftIndexes(oldIndex + 1, -1);
+            ShiftIndexes(newIndex, 1);
             Data.Add(newIndex);
 
-            CollectionNotifier.OnMove(item, oldIndex, newIndex);
+            CollectionNotifier.OnMove(item, oldPosition, GetPosition(newIndex));
+        }
+
+        // Position in this filtered list of the item at rawIndex in the collection
+        protected int GetPosition(int rawIndex)
+        {
+            return Data.Count(n => n < rawIndex);
+        }
+
+        // Moves by offset the raw indexes from fromIndex on, after items are added to or removed from the collection
+        protected void ShiftIndexes(int fromIndex, int offset)
+        {
+            var shifted = Data.Where(n => n >= fromIndex).ToList();
+            Data.ExceptWith(shifted);
+            Data.UnionWith(shifted.Select(n => n + offset));
         }
 
         protected void RaiseCountChanged()
