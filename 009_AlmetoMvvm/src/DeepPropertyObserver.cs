@@ -34,6 +34,7 @@ namespace Almeto.Mvvm
                 throw new Exception("Already exists an listener to this property.");
             }
 
+            RemoveListener(propertyPath);
             _items[propertyPath] = new DeepPropertyObserverItem(GetPropertySource(), propertyPath.Split('.'), action);
         }
 
@@ -53,6 +54,12 @@ namespace Almeto.Mvvm
 
         protected void RemoveListener(string propertyPath)
         {
+            DeepPropertyObserverItem item;
+            if (_items.TryGetValue(propertyPath, out item))
+            {
+                item.ClearHandlers();
+            }
+
             _items.Remove(propertyPath);
         }
 
@@ -137,7 +144,7 @@ namespace Almeto.Mvvm
         private string[] _path;
         private Action<object, object, string> _action;
 
-        private Dictionary<string, PropertyObserver> _propertyObservers;
+        private Dictionary<int, PropertyObserver> _propertyObservers;
 
         #endregion
 
@@ -151,7 +158,7 @@ namespace Almeto.Mvvm
 
             var count = _path.Length;
 
-            _propertyObservers = new Dictionary<string, PropertyObserver>(count);
+            _propertyObservers = new Dictionary<int, PropertyObserver>(count);
             AddListeners(propertySource, 0, count);
         }
 
@@ -168,7 +175,7 @@ namespace Almeto.Mvvm
                     var observer = new PropertyObserver(observable);
                     var index = i;
                     observer.RegisterHandler(_path[i], n => OnPropertyChanged(n, index, count));
-                    _propertyObservers[_path[i]] = observer;
+                    _propertyObservers[i] = observer;
                 }
 
                 source = source.GetPropertyValueOrDefault<object>(_path[i]);
@@ -179,7 +186,13 @@ namespace Almeto.Mvvm
         {
             for (int i = start; i < count; i++)
             {
-                _propertyObservers.Remove(_path[i]);
+                PropertyObserver observer;
+                if (_propertyObservers.TryGetValue(i, out observer))
+                {
+                    observer.ClearHandlers();
+                }
+
+                _propertyObservers.Remove(i);
             }
         }
 
