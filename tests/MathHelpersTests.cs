@@ -30,6 +30,8 @@ namespace Tests
         {
             Assert.Equal(new[] { 0m, 5m, 10m }, Interpolator.VetorInterpolado(0m, 10m, 3));
             Assert.Equal(new[] { 0m, 3.33m, 6.67m, 10m }, Interpolator.VetorInterpolado(0m, 10m, 4, 2));
+            Assert.Equal(new[] { 7m }, Interpolator.VetorInterpolado(7m, 10m, 1));
+            Assert.Equal(new[] { 7m }, Interpolator.VetorInterpolado(7m, 10m, 1, 2));
         }
 
         [Fact]
@@ -42,6 +44,9 @@ namespace Tests
             Assert.Equal(40m, matriz[2, 0]);
             Assert.Equal(40m, matriz[1, 1]);
             Assert.Equal(3.3m, arredondada[1, 1]);
+
+            Assert.Equal(20m, Interpolator.MatrizInterpolada(0m, 20m, 40m, 100m, 1, 3)[0, 2]);
+            Assert.Equal(40m, Interpolator.MatrizInterpolada(0m, 20m, 40m, 100m, 3, 1, 1)[2, 0]);
         }
     }
 }

@@ -74,7 +74,7 @@ namespace MathHelpers
         {
             var result = new decimal[numeroElementos];
             for (var i = 0; i < numeroElementos; i++)
-                result[i] = Linear(0, f0, (numeroElementos - 1), f1, i);
+                result[i] = Linear(0, f0, System.Math.Max(numeroElementos - 1, 1), f1, i);
             return result;
         } 
 
@@ -82,7 +82,7 @@ namespace MathHelpers
         {
             var result = new decimal[numeroElementos];
             for (var i = 0; i < numeroElementos; i++)
-                result[i] = Linear(0, f0, (numeroElementos - 1), f1, i, precisao);
+                result[i] = Linear(0, f0, System.Math.Max(numeroElementos - 1, 1), f1, i, precisao);
             return result;
         }
 
@@ -91,7 +91,7 @@ namespace MathHelpers
             var result = new decimal[numeroLinhas, numeroColunas];
             for (var l = 0; l < numeroLinhas; l++)
             for (var c = 0; c < numeroColunas; c++)
-                result[l, c] = BiLinear(0, 0, (numeroLinhas - 1), (numeroColunas - 1), f00, f0n, fn0, fnn, l, c);
+                result[l, c] = BiLinear(0, 0, System.Math.Max(numeroLinhas - 1, 1), System.Math.Max(numeroColunas - 1, 1), f00, f0n, fn0, fnn, l, c);
             return result;
         }
 
@@ -100,7 +100,7 @@ namespace MathHelpers
             var result = new decimal[numeroLinhas, numeroColunas];
             for (var l = 0; l < numeroLinhas; l++)
             for (var c = 0; c < numeroColunas; c++)
-                    result[l, c] = BiLinear(0, 0, (numeroLinhas - 1), (numeroColunas - 1), f00, f0n, fn0, fnn, l, c, precisao);
+                    result[l, c] = BiLinear(0, 0, System.Math.Max(numeroLinhas - 1, 1), System.Math.Max(numeroColunas - 1, 1), f00, f0n, fn0, fnn, l, c, precisao);
             return result;
         }
     }
