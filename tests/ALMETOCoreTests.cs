@@ -56,6 +56,10 @@ namespace Tests
             rpm.Value = -5;
             Assert.Equal(0, rpm.Rotacoes);
             Assert.False(rpm.HasErrors);
+            Assert.Equal(0m, rpm.GetPeriodo());
+
+            var correcao = new CorrecaoDecimal(150);
+            Assert.Equal(CorrecaoDecimal.DefaultPorcentagem, ((RangeValidationError)correcao.GetErrors("Porcentagem").Cast<ValidationError>().Single()).Default);
         }
 
         [Fact]

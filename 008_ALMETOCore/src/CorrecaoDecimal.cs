@@ -55,7 +55,7 @@ namespace ALMETO.Core
             {
                 if (_porcentagem == value) return;
                 _porcentagem = value;
-                this.ValidateRange(() => Porcentagem, Porcentagem, MinimoPorcentagem, MaximoPorcentagem, Porcentagem);
+                this.ValidateRange(() => Porcentagem, Porcentagem, MinimoPorcentagem, MaximoPorcentagem, DefaultPorcentagem);
                 RaisePropertyChanged(() => Porcentagem);
             }
         }

@@ -42,6 +42,8 @@ namespace ALMETO.Core {
 		}
 
 		public static decimal GetPeriodo(ushort rpm) {
+			if (rpm == 0)
+				return 0;
 			return 1m/rpm;
 		}
 
