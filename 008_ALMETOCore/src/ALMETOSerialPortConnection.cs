@@ -38,6 +38,8 @@ namespace ALMETO.Core
             if (SerialPort == null)
                 return null;
 
+            if (IsAsyncEnabled) ActivateReceiveDataEvent();
+
             return SerialPort.BaseStream;
         }
 

@@ -49,6 +49,7 @@ namespace ALMETO.Core
 
             _endpointReader = _usbDevice.OpenEndpointReader(GetReadEndpointID());
             _endpointWriter = _usbDevice.OpenEndpointWriter(GetWriteEndpointID());
+            if (IsAsyncEnabled) ActivateReceiveDataEvent();
 
             return new UsbStream(_endpointReader, _endpointWriter);
         }
@@ -58,6 +59,7 @@ namespace ALMETO.Core
         /// </summary>
         protected override void OnDisconnect()
         {
+            if (IsAsyncEnabled) DeactivateReceiveDataEvent();
             if (_usbDevice.IsOpen) _usbDevice.Close();
             _usbDevice = null;
         }
