@@ -34,6 +34,7 @@ namespace ALMETO.Core
                 }
                 catch (Exception e)
                 {
+                    if (specialport != null) specialport.Close();
                     Console.WriteLine(e.ToString());
                 }
             }
