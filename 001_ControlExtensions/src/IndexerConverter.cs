@@ -42,9 +42,14 @@ namespace ControlExtensions
 		public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
 		{
 			var source = values[0];
+			if (source == null)
+			{
+				return null;
+			}
+
 			foreach (var def in source.GetType().GetProperties())
 			{
-				if (def.GetIndexParameters().Length == values.Length - 1)
+				if (values.Length > 1 && def.GetIndexParameters().Length == values.Length - 1)
 				{
 					return def.GetGetMethod().Invoke(source,
 						values.Skip(1).ToArray());
