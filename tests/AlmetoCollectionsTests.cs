@@ -29,6 +29,14 @@ namespace Tests
             list.Insert(0, "a.map");
 
             Assert.Equal(new[] { "a.map", "b.map" }, list);
+
+            list.MaxItemCount = 3;
+            list.Insert(0, "c.map");
+            list.Insert(0, "a.map");
+            list.Add("d.map");
+            Assert.Equal(new[] { "a.map", "c.map", "d.map" }, list);
+            list.Insert(0, "e.map");
+            Assert.Equal(new[] { "e.map", "a.map", "c.map" }, list);
         }
 
         [Fact]

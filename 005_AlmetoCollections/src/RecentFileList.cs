@@ -1,6 +1,6 @@
 /*
  * Keeps strings unique: inserting one already listed moves that entry to index 0 rather than
- * adding a copy.
+ * adding a copy. When full, a new entry pushes out the last one, the least recently used.
  */
 namespace Almeto.Collections
 {
@@ -10,7 +10,11 @@ namespace Almeto.Collections
         {
             if (!Contains(item))
             {
-                base.InsertItem(index, item);
+                // Index 0 holds the most recent entry, so a full list drops its last, the oldest.
+                if (Count >= MaxItemCount)
+                    RemoveAt(Count - 1);
+
+                base.InsertItem(System.Math.Min(index, Count), item);
                 return;
             }
 
