@@ -54,15 +54,15 @@ namespace StreamExtensions
         {
             int i = b & 0x0f;
             if (i <= 0x09)
-                return (byte)((char)('0') + i);
+                return (byte)('0' + i);
 
             else
-                return (byte)((char)('7') + i);
+                return (byte)('7' + i);
         }
 
-        private byte ConvertByteBack(byte baixo, byte alto)
+        private byte ConvertByteBack(byte alto, byte baixo)
         {
-            return (byte)(ConvertByteBack(baixo) << 4 | ConvertByteBack(alto));
+            return (byte)(ConvertByteBack(alto) << 4 | ConvertByteBack(baixo));
         }
 
         private int ConvertByteBack(byte b)

@@ -24,7 +24,7 @@ namespace StreamExtensions
         #region Methods
         public override int Read(byte[] buffer, int offset, int count)
         {
-            int r = base.Read(buffer, offset, count);
+            int bytesRead = base.Read(buffer, offset, count);
             long length = Length;
             long progress = length > 0 ? (Position * 100) / length : 100;
 
@@ -33,7 +33,7 @@ namespace StreamExtensions
                 _lastProgress = (int)progress;
                 _progress.Report(_lastProgress);
             }
-            return r;
+            return bytesRead;
         }
         #endregion
     }
