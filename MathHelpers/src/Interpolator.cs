@@ -19,12 +19,12 @@ namespace MathHelpers
 
         public static decimal Linear(int x0, decimal f0, int xn, decimal fn, int x)
         {
-            return f0 + ((decimal)(x - x0) * (fn - f0) / (decimal)(xn - x0));
+            return f0 + ((x - x0) * (fn - f0) / (xn - x0));
         }
 
         public static decimal Linear(int x0, decimal f0, int xn, decimal fn, int x, int precisao)
         {
-            return decimal.Round(f0 + (((decimal)(x - x0)) * (fn - f0) / ((decimal)(xn - x0))), precisao);
+            return decimal.Round(f0 + ((x - x0) * (fn - f0) / (xn - x0)), precisao);
         }
 
         public static T Linear<T>(System.IConvertible x0, System.IConvertible f0, System.IConvertible xn, System.IConvertible fn, System.IConvertible x, System.IFormatProvider formatProvider)
@@ -35,9 +35,7 @@ namespace MathHelpers
             var d_fn = fn.ToDecimal(formatProvider);
             var d_x = x.ToDecimal(formatProvider);
 
-            var r = Linear(d_x0, d_f0, d_xn, d_fn, d_x);
-            var result = (T)System.Convert.ChangeType(r, typeof(T), formatProvider);
-            return result;
+            return (T)System.Convert.ChangeType(Linear(d_x0, d_f0, d_xn, d_fn, d_x), typeof(T), formatProvider);
         }
        
 
@@ -53,20 +51,20 @@ namespace MathHelpers
 
         public static decimal BiLinear(int x0, int y0, int xn, int yn, decimal f00, decimal f0n, decimal fn0, decimal fnn, int x, int y)
         {
-            return (1M / ((decimal)((xn - x0) * (yn - y0)))) * (f00 * ((decimal)((xn - x) * (yn - y))) +
-                                                                fn0 * ((decimal)((x - x0) * (yn - y))) +
-                                                                f0n * ((decimal)((xn - x) * (y - y0))) +
-                                                                fnn * ((decimal)((x - x0) * (y - y0))));
+            return (1M / ((xn - x0) * (yn - y0))) * (f00 * ((xn - x) * (yn - y)) +
+                                                                fn0 * ((x - x0) * (yn - y)) +
+                                                                f0n * ((xn - x) * (y - y0)) +
+                                                                fnn * ((x - x0) * (y - y0)));
             
         }
 
         public static decimal BiLinear(int x0, int y0, int xn, int yn, decimal f00, decimal f0n, decimal fn0, decimal fnn, int x, int y, int precisao)
         {
             
-            return decimal.Round((1M / ((decimal)((xn - x0) * (yn - y0)))) * (f00 * ((decimal)((xn - x) * (yn - y))) +
-                                                                fn0 * ((decimal)((x - x0) * (yn - y))) +
-                                                                f0n * ((decimal)((xn - x) * (y - y0))) +
-                                                                fnn * ((decimal)((x - x0) * (y - y0)))),precisao);
+            return decimal.Round((1M / ((xn - x0) * (yn - y0))) * (f00 * ((xn - x) * (yn - y)) +
+                                                                fn0 * ((x - x0) * (yn - y)) +
+                                                                f0n * ((xn - x) * (y - y0)) +
+                                                                fnn * ((x - x0) * (y - y0))),precisao);
 
         }
 
