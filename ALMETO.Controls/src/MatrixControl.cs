@@ -136,8 +136,8 @@ namespace ALMETO.Controls
 
         private static void OnColumnsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var seleCotorMatrix = d as MatrixControl;
-            seleCotorMatrix.OnColumnsChanged(e.OldValue as IEnumerable, e.NewValue as IEnumerable);          
+            var matrixControl = d as MatrixControl;
+            matrixControl.OnColumnsChanged(e.OldValue as IEnumerable, e.NewValue as IEnumerable);          
         }
 
         /// <summary>
@@ -244,8 +244,8 @@ namespace ALMETO.Controls
 
         private static void OnRowsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var seleCotorMatrix = d as MatrixControl;
-            seleCotorMatrix.OnRowsChanged(e.OldValue as IEnumerable, e.NewValue as IEnumerable);           
+            var matrixControl = d as MatrixControl;
+            matrixControl.OnRowsChanged(e.OldValue as IEnumerable, e.NewValue as IEnumerable);           
         }
 
         /// <summary>
