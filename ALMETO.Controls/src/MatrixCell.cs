@@ -104,7 +104,7 @@ namespace ALMETO.Controls
 
         #endregion Public properties
 
-        #region Override xxHitTestCoreyy
+        #region Override HitTestCore
 
         /// <summary>
         /// Este override faz com que a célula só apareça como hit validado se estiver com o mouse
@@ -134,7 +134,7 @@ namespace ALMETO.Controls
         }
        
 
-        #endregion Override xxHitTestCoreyy
+        #endregion Override HitTestCore
         #endregion Methods
     }
 }
