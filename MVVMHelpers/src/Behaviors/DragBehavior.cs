@@ -11,7 +11,7 @@ namespace MVVMHelpers.Behaviors
         public static readonly DependencyProperty DragDataProperty =
             DependencyProperty.Register("DragData", typeof(object), typeof(DragBehavior));
 
-        public static readonly DependencyProperty OnDragTemplatePropery =
+        public static readonly DependencyProperty OnDragTemplateProperty =
             DependencyProperty.Register("OnDragTemplate", typeof(DataTemplate), typeof(DragBehavior));
 
         public static readonly DependencyProperty OnAcceptTemplateProperty =
@@ -84,8 +84,8 @@ namespace MVVMHelpers.Behaviors
 
         public DataTemplate OnDragTemplate
         {
-            get { return (DataTemplate)GetValue(OnDragTemplatePropery); }
-            set { SetValue(OnDragTemplatePropery, value); }
+            get { return (DataTemplate)GetValue(OnDragTemplateProperty); }
+            set { SetValue(OnDragTemplateProperty, value); }
         }
 
         public DataTemplate OnAcceptTemplate
