@@ -37,7 +37,7 @@ namespace MVVMHelpers.Behaviors
             if (behavior.AssociatedObject == null)
                 return;
             var items = behavior.ValueToStateItems;
-            items.PreparareToKeyType(e.NewValue.GetType());
+            items.PrepareToKeyType(e.NewValue.GetType());
             var stateName = items.GetStateName(e.NewValue);
             if (stateName != null && !VisualStateManager.GoToElementState(behavior.AssociatedObject, stateName, true))
                 throw new Exception();

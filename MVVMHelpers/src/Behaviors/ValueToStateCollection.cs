@@ -66,7 +66,7 @@ namespace MVVMHelpers.Behaviors
 
         #endregion
 
-        public void PreparareToKeyType(Type keyType)
+        public void PrepareToKeyType(Type keyType)
         {
             if (keyType == null)
             {
