@@ -110,7 +110,7 @@ namespace MVVMHelpers.Behaviors
 			_observer.AddListener(PropertyPath, OnSourcePropertyChanged, false);
 		}
 
-		private void OnSourcePropertyChanged(object arg1, object arg2, string arg3)
+		private void OnSourcePropertyChanged(object source, object sender, string path)
 		{
 			AssociatedObject.Dispatcher.InvokeAsync(()=>
 			{
