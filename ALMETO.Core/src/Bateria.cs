@@ -27,7 +27,7 @@ namespace ALMETO.Core
         /// <summary>
         /// Armazena o valor atual.
         /// </summary>
-        private decimal _tensao = 15M;
+        private decimal _tensao = DefaultTensao;
 
         /// <summary>
         /// Inicializa uma nova instância da classe <see cref="Bateria"/>.

@@ -7,7 +7,7 @@ namespace ALMETO.Core {
 		public static readonly decimal DefaultValor = 0.54m;
 		public static readonly decimal MinimoValor = 0.54m;
 		public static readonly decimal MaximoValor = 1.25m;
-		private decimal _valor = 0.54m;
+		private decimal _valor = DefaultValor;
 
 		public Sonda() { }
 

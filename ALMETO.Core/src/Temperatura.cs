@@ -18,7 +18,7 @@ namespace ALMETO.Core
         public static readonly decimal MaximoGrausFarenheit = 356;
         public static readonly decimal MinimoGrausFarenheit = -4;
 
-        private decimal _graus = 0;
+        private decimal _graus = DefaultGraus;
         private Unit _unit;
 
         public Temperatura() { }
@@ -90,9 +90,9 @@ namespace ALMETO.Core
                 switch (ValueUnit)
                 {
                     case Unit.Celsius:
-                        return 180;
+                        return MaximoGrausCelsius;
                     default:
-                        return 356;
+                        return MaximoGrausFarenheit;
                 }
             }
         }
@@ -104,16 +104,16 @@ namespace ALMETO.Core
                 switch (ValueUnit)
                 {
                     case Unit.Celsius:
-                        return -20;
+                        return MinimoGrausCelsius;
                     default:
-                        return -4;
+                        return MinimoGrausFarenheit;
                 }
             }
         }
 
         private void ValidateGraus()
         {
-            ValidateRange(() => Graus, Graus, Minimo, Maximo, 0, ErrorLevel.Required);
+            ValidateRange(() => Graus, Graus, Minimo, Maximo, DefaultGraus, ErrorLevel.Required);
         }
     }
 }

@@ -12,7 +12,7 @@ namespace ALMETO.Core {
 		public static readonly decimal MaximoRecomendadoPorcentagem = 80;
 		public static readonly decimal MinimoRecomendadoPorcentagem = 20;
 		private decimal _deadTime = 0;
-		private decimal _tempo = 1;
+		private decimal _tempo = DefaultTempo;
 
 		public TempoInjecao() { }
 
@@ -33,7 +33,7 @@ namespace ALMETO.Core {
 		}
 
 		protected virtual void ValidateTempo(decimal newValue) {
-			ValidateRange(() => Tempo, _tempo, MinimoTempo, MaximoTempo, 1, ErrorLevel.Required);
+			ValidateRange(() => Tempo, _tempo, MinimoTempo, MaximoTempo, DefaultTempo, ErrorLevel.Required);
 		}
 
 		public decimal DeadTime {
