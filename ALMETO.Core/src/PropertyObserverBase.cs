@@ -40,7 +40,7 @@ namespace ALMETO.Core {
 		#region IWeakEventListener Members
 		public bool ReceiveWeakEvent(Type managerType, object sender, EventArgs e) {
 			if (managerType == typeof (PropertyChangedEventManager)) {
-				var propertyName = ((PropertyChangedEventArgs) (object) e).PropertyName;
+				var propertyName = ((PropertyChangedEventArgs) e).PropertyName;
 				if (string.IsNullOrEmpty(propertyName)) {
 					//If propertyName is null of empty than all properties changed (mass changed)
 					return OnAllPropertiesChanged();

@@ -38,7 +38,7 @@ namespace ALMETO.Core {
 		}
 
 		public decimal GetRotacoesIn(decimal minutos) {
-			return (decimal) Rotacoes*minutos;
+			return Rotacoes*minutos;
 		}
 
 		public static decimal GetPeriodo(ushort rpm) {
@@ -58,12 +58,11 @@ namespace ALMETO.Core {
 		public decimal Value {
 			get { return Rotacoes; }
 			set {
-				var value2 = value;
-				if (value2 > ushort.MaxValue)
-					value2 = ushort.MaxValue;
-				else if(value2 < 0)
-					value2 = 0;
-				Rotacoes = (ushort) Math.Round(value2);
+				if (value > ushort.MaxValue)
+					value = ushort.MaxValue;
+				else if(value < 0)
+					value = 0;
+				Rotacoes = (ushort) Math.Round(value);
 			}
 		}
 
