@@ -108,35 +108,35 @@ namespace Almeto.Mvvm
 
         #region FirstEventsHandler
 
-        private void OnFirstAdd(IList arg1, int arg2)
+        private void OnFirstAdd(IList addedItems, int startIndex)
         {
             if (Mode.HasFlag(SyncMode.FirstToSecond))
             {
-                HandleIfNotInternal(() => HandleAdd(arg1, Second, arg2, KeepOrdering, FirstToSecondConverter));
+                HandleIfNotInternal(() => HandleAdd(addedItems, Second, startIndex, KeepOrdering, FirstToSecondConverter));
             }
         }
 
-        private void OnFirstMove(IList arg1, int arg2, int arg3)
+        private void OnFirstMove(IList movedItems, int oldStartIndex, int newStartIndex)
         {
             if (Mode.HasFlag(SyncMode.FirstToSecond))
             {
-                HandleIfNotInternal(() => HandleMove(arg1, Second, arg2, arg3, KeepOrdering));
+                HandleIfNotInternal(() => HandleMove(movedItems, Second, oldStartIndex, newStartIndex, KeepOrdering));
             }
         }
 
-        private void OnFirstRemove(IList arg1, int arg2)
+        private void OnFirstRemove(IList removedItems, int startIndex)
         {
             if (Mode.HasFlag(SyncMode.FirstToSecond))
             {
-                HandleIfNotInternal(() => HandleRemove(arg1, Second, FirstToSecondConverter));
+                HandleIfNotInternal(() => HandleRemove(removedItems, Second, FirstToSecondConverter));
             }
         }
 
-        private void OnFirstReplace(IList arg1, IList arg2, int arg3)
+        private void OnFirstReplace(IList oldItems, IList newItems, int startIndex)
         {
             if (Mode.HasFlag(SyncMode.FirstToSecond))
             {
-                HandleIfNotInternal(() => HandleReplace(arg1, arg2, Second, arg3, KeepOrdering, FirstToSecondConverter));
+                HandleIfNotInternal(() => HandleReplace(oldItems, newItems, Second, startIndex, KeepOrdering, FirstToSecondConverter));
             }
         }
 
@@ -152,35 +152,35 @@ namespace Almeto.Mvvm
 
         #region SecondEventsHandler
 
-        private void OnSecondAdd(IList arg1, int arg2)
+        private void OnSecondAdd(IList addedItems, int startIndex)
         {
             if (Mode.HasFlag(SyncMode.SecondToFirst))
             {
-                HandleIfNotInternal(() => HandleAdd(arg1, First, arg2, KeepOrdering, SecondToFirstConverter));
+                HandleIfNotInternal(() => HandleAdd(addedItems, First, startIndex, KeepOrdering, SecondToFirstConverter));
             }
         }
 
-        private void OnSecondMove(IList arg1, int arg2, int arg3)
+        private void OnSecondMove(IList movedItems, int oldStartIndex, int newStartIndex)
         {
             if (Mode.HasFlag(SyncMode.SecondToFirst))
             {
-                HandleIfNotInternal(() => HandleMove(arg1, First, arg2, arg3, KeepOrdering));
+                HandleIfNotInternal(() => HandleMove(movedItems, First, oldStartIndex, newStartIndex, KeepOrdering));
             }
         }
 
-        private void OnSecondRemove(IList arg1, int arg2)
+        private void OnSecondRemove(IList removedItems, int startIndex)
         {
             if (Mode.HasFlag(SyncMode.SecondToFirst))
             {
-                HandleIfNotInternal(() => HandleRemove(arg1, First, SecondToFirstConverter));
+                HandleIfNotInternal(() => HandleRemove(removedItems, First, SecondToFirstConverter));
             }
         }
 
-        private void OnSecondReplace(IList arg1, IList arg2, int arg3)
+        private void OnSecondReplace(IList oldItems, IList newItems, int startIndex)
         {
             if (Mode.HasFlag(SyncMode.SecondToFirst))
             {
-                HandleIfNotInternal(() => HandleReplace(arg1, arg2, First, arg3, KeepOrdering, SecondToFirstConverter));
+                HandleIfNotInternal(() => HandleReplace(oldItems, newItems, First, startIndex, KeepOrdering, SecondToFirstConverter));
             }
         }
 
