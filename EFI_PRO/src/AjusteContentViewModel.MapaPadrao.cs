@@ -115,13 +115,13 @@ namespace EFI_PRO
             EMap.Eletroventilador.Enriquecimento = 100;
 
             // Marcha lenta
-            EMap.ControleMarchaLenta = new MarchaLenta(3, EFISettings.Default.GetTemperature(60), (ushort)980, 1, 2, 10, true);
+            EMap.ControleMarchaLenta = new MarchaLenta(3, EFISettings.Default.GetTemperature(60), 980, 1, 2, 10, true);
 
             // Injeção rápida
             EMap.InjecaoRapida = new InjecaoRapida(2.4m, 60, 6000, 0xC8);
 
             // Configurações injeção
-            EMap.ConfiguracoesInjecao = new ConfiguracoesInjecao((ushort)7500, EFISettings.Default.GetPressure(2, 0), 0.6m, TipoInjecaoMotor.Rotacional, TipoMarchaLenta.Conceptual, TipoInjecaoRapida.Conceptual, TipoBancoInjetores.UmPorCilindro, ModoInjecao.SeqTotal, TipoMapa.RPM_MAP, SaidaBanca3.ECU);
+            EMap.ConfiguracoesInjecao = new ConfiguracoesInjecao(7500, EFISettings.Default.GetPressure(2, 0), 0.6m, TipoInjecaoMotor.Rotacional, TipoMarchaLenta.Conceptual, TipoInjecaoRapida.Conceptual, TipoBancoInjetores.UmPorCilindro, ModoInjecao.SeqTotal, TipoMapa.RPM_MAP, SaidaBanca3.ECU);
 
             // Configurações ignição
             EMap.ConfiguracoesIgnicao = new ConfiguracoesIgnicao(TipoIgnicao.Rotacional,
@@ -155,19 +155,19 @@ namespace EFI_PRO
             EMap.LimitadorRotacao.PreCorteLimitadorTempo = 100;
 
             // Corte arrancada
-            EMap.CorteArrancada = new CorteArrancada(3500, (decimal)-21, 0, 0, 3500, (decimal)0.1, 6000, (decimal)0.3, 7000, (decimal)1.0, false, 3100, 0);
+            EMap.CorteArrancada = new CorteArrancada(3500, -21, 0, 0, 3500, 0.1m, 6000, 0.3m, 7000, 1m, false, 3100, 0);
 
             // Anti-lag
-            EMap.AntiLag = new AntiLag(ativo: false, pressaoMinima: EFISettings.Default.GetPressure((decimal)0.0, decimalPlaces: 0), rotacaoMinima: 5000, tempoMaximoAtivacao: (decimal)0.0, pontoIgnicao: (decimal)0.0, tempoInjecao: (decimal)0.0, antiLagTps: 0);
+            EMap.AntiLag = new AntiLag(ativo: false, pressaoMinima: EFISettings.Default.GetPressure(0m, decimalPlaces: 0), rotacaoMinima: 5000, tempoMaximoAtivacao: 0m, pontoIgnicao: 0m, tempoInjecao: 0m, antiLagTps: 0);
 
             // Nitro
             EMap.Nitro = new Nitro(0, 0);
 
             // Booster
             EMap.Booster = new Booster();
-            EMap.Booster.Estagios.Add(new EstagioBooster(EFISettings.Default.GetPressure((decimal)1.0, decimalPlaces: 0), (decimal)3.0, 4000));
-            EMap.Booster.Estagios.Add(new EstagioBooster(EFISettings.Default.GetPressure((decimal)1.5, decimalPlaces: 0), (decimal)5.0, 4000));
-            EMap.Booster.Estagios.Add(new EstagioBooster(EFISettings.Default.GetPressure((decimal)2.0, decimalPlaces: 0), (decimal)9.0, 4000));
+            EMap.Booster.Estagios.Add(new EstagioBooster(EFISettings.Default.GetPressure(1m, decimalPlaces: 0), 3m, 4000));
+            EMap.Booster.Estagios.Add(new EstagioBooster(EFISettings.Default.GetPressure(1.5m, decimalPlaces: 0), 5m, 4000));
+            EMap.Booster.Estagios.Add(new EstagioBooster(EFISettings.Default.GetPressure(2m, decimalPlaces: 0), 9m, 4000));
 
             // Comando variável
             EMap.ComandoVariavel = new ComandoVariavel(rpm: 1000, tps: 0);
@@ -175,14 +175,14 @@ namespace EFI_PRO
             // Controle de tração ponto a ponto
             EMap.ControleTracaoPonto = new ControleTracaoPonto(
                 modo: ModoControleTracaoPonto.Tempo,
-                velocidadeControle: EFISettings.Default.GetSpeed((decimal)40),
+                velocidadeControle: EFISettings.Default.GetSpeed(40),
                 violacoesMaximasPorReferencia: 0,
-                histerese: EFISettings.Default.GetSpeed((decimal)0),
-                estagios: ToArray(new EstagioControleTracaoPonto((decimal)0, (decimal)0.0), new EstagioControleTracaoPonto((decimal)0, (decimal)0.0), new EstagioControleTracaoPonto((decimal)0, (decimal)0.0), new EstagioControleTracaoPonto((decimal)0, (decimal)0.0), new EstagioControleTracaoPonto((decimal)0, (decimal)0.0)),
+                histerese: EFISettings.Default.GetSpeed(0),
+                estagios: ToArray(new EstagioControleTracaoPonto(0, 0m), new EstagioControleTracaoPonto(0, 0m), new EstagioControleTracaoPonto(0, 0m), new EstagioControleTracaoPonto(0, 0m), new EstagioControleTracaoPonto(0, 0m)),
                 tempoReverter: 500);
 
             // Corte aquecimento
-            EMap.CorteAquecimento = new CorteAquecimento((ushort)990, (decimal)0.0, (ushort)0, (sbyte)0, (byte)0);
+            EMap.CorteAquecimento = new CorteAquecimento(990, 0m, 0, 0, 0);
 
             // Correção injeção após partida
             EMap.CorrecaoInjecaoAposPartida = new CorrecaoInjecaoAposPartida(0, 0);
@@ -205,7 +205,7 @@ namespace EFI_PRO
             EMap.SensorExterno3.Choice = SensorExterno3Choice.Desativado;
 
             // Ajuste rapido ignição total
-            EMap.AjusteRapidoIgnicaoTotal = new PontoIgnicao((decimal)0);
+            EMap.AjusteRapidoIgnicaoTotal = new PontoIgnicao(0);
 
             //Ajuste rapido injeção
             EMap.AjusteRapidoInjecao = new AjusteRapidoInjecao();
