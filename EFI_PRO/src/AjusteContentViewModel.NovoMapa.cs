@@ -147,7 +147,7 @@ namespace EFI_PRO
 
                 if (!wizard.IsForceCreateMap)
                 {
-                    var mapa = (EFI) wizard.Context["EFI_PRO.Wizard.EFIWizard.MapaContextKey"];
+                    var mapa = (EFI) wizard.Context[EFIWizard.MapaContextKey];
 
                     var found = await MapaBaseInjecao(mapa, wizard, progress);
 
@@ -187,8 +187,8 @@ namespace EFI_PRO
 
         private static async Task<bool> MapaBaseInjecao(EFI mapa, EFIWizard wizard, IProgress<int> progress)
         {
-            var nivelVazaoInjetores = (Nivel)wizard.Context["EFI_PRO.Wizard.VazaoInjetoresWizardPage.VazaoInjetoresContextKey"];
-            var tipoCombustivel = (TipoCombustivel)wizard.Context["EFI_PRO.Wizard.TipoCombustivelWizardPage.TipoCombustivelContextKey"];
+            var nivelVazaoInjetores = (Nivel)wizard.Context[EFIWizard.VazaoInjetoresContextKey];
+            var tipoCombustivel = (TipoCombustivel)wizard.Context[EFIWizard.TipoCombustivelContextKey];
             var tipoMotor = mapa.ConfiguracoesInjecao.TipoInjecaoMotor;
 
             var baseFile = $"INJECAO_" +
@@ -197,7 +197,7 @@ namespace EFI_PRO
                            $"Motor-{tipoMotor}";
             if (tipoMotor != TipoInjecaoMotor.Carburado)
             {
-                var grad = wizard.Context["EFI_PRO.Wizard.ComandoValvulasWizardPage.GraduacaoContextKey"];
+                var grad = wizard.Context[EFIWizard.GraduacaoContextKey];
                 baseFile += $"_Grad-{grad}";
             }
             baseFile += MapaEfiSemSenhaFileExtension;
@@ -245,9 +245,9 @@ namespace EFI_PRO
                     {
                         foreach (var mapaMapRpmItem in mapa.CorrecaoInjecaoMAP.AsGenericEnumerable())
                         {
-                            foreach (var mapaMapRpmItem2 in mapaMapRpmItem.AsGenericEnumerable())
+                            foreach (var mapaMapRpmCell in mapaMapRpmItem.AsGenericEnumerable())
                             {
-                                mapaMapRpmItem2.Data.Value = 0;
+                                mapaMapRpmCell.Data.Value = 0;
                             }
                         }
 
@@ -282,9 +282,9 @@ namespace EFI_PRO
                 {
                     foreach (var mapaMapRpmCell in mapaMapRpmItem.AsGenericEnumerable())
                     {
-                        var bateria = ((Correcao) mapa.CorrecaoInjecaoRPM[rpmLinhaBase, mapaMapRpmCell.Linha]).Porcentagem;
+                        var correcao = mapa.CorrecaoInjecaoRPM[rpmLinhaBase, mapaMapRpmCell.Linha].Porcentagem;
 
-                        mapaMapRpmCell.Data.Tempo = mapaMapRpmCell.Data.Tempo * (1 + ((decimal)bateria / 100));
+                        mapaMapRpmCell.Data.Tempo = mapaMapRpmCell.Data.Tempo * (1 + ((decimal)correcao / 100));
                     }
                 }
             }
@@ -295,9 +295,9 @@ namespace EFI_PRO
                 {
                     foreach (var mapaMapRpmCell in mapaMapRpmItem.AsGenericEnumerable())
                     {
-                        var bateria = ((Correcao) mapa.CorrecaoInjecaoRPM[rpmLinhaBase, mapaMapRpmCell.Linha]).Porcentagem;
+                        var correcao = mapa.CorrecaoInjecaoRPM[rpmLinhaBase, mapaMapRpmCell.Linha].Porcentagem;
 
-                        mapaMapRpmCell.Data.Tempo = mapaMapRpmCell.Data.Tempo * (1 + ((decimal)bateria / 100));
+                        mapaMapRpmCell.Data.Tempo = mapaMapRpmCell.Data.Tempo * (1 + ((decimal)correcao / 100));
                     }
                 }
             }
@@ -313,8 +313,8 @@ namespace EFI_PRO
 
         private static async Task<bool> MapaBaseIgnicao(EFI mapa, EFIWizard wizard, IProgress<int> progress)
         {
-            var tipoCombustivel = (TipoCombustivel)wizard.Context["EFI_PRO.Wizard.TipoCombustivelWizardPage.TipoCombustivelContextKey"];
-            var compressao = (Nivel)wizard.Context["EFI_PRO.Wizard.TaxaCompressaoMotorWizardPage.TaxaCompressaoMotorContextKey"];
+            var tipoCombustivel = (TipoCombustivel)wizard.Context[EFIWizard.TipoCombustivelContextKey];
+            var compressao = (Nivel)wizard.Context[EFIWizard.TaxaCompressaoMotorContextKey];
 
             var baseFile = $"IGNICAO_" +
                            $"Comb-{tipoCombustivel}_" +
@@ -348,7 +348,7 @@ namespace EFI_PRO
         private static async Task<bool> MapaBaseSonda(EFI mapa, EFIWizard wizard, IProgress<int> progress)
         {
             var baseFile = "SONDA_";
-            var tipoCombustivel = (TipoCombustivel)wizard.Context["EFI_PRO.Wizard.TipoCombustivelWizardPage.TipoCombustivelContextKey"];
+            var tipoCombustivel = (TipoCombustivel)wizard.Context[EFIWizard.TipoCombustivelContextKey];
             var sonda = mapa.SensorSonda.Choice == SensorSondaChoice.Nenhuma
                 ? SensorSondaChoice.Rusca
                 : mapa.SensorSonda.Choice;
