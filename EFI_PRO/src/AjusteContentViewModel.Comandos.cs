@@ -756,7 +756,7 @@ namespace EFI_PRO
         /// Converte o mapa para completo (a correção por rotação entra nos mapas de injeção) e deixa o aviso no
         /// histórico até que o mapa seja salvo.
         /// </summary>
-        private void CoverterMap()
+        private void UpdateMap()
         {
             MapaEFI.ConfiguracoesInjecao.TipoMapaInjecao = TipoMapa.Completo;
             if (_timedConvertMapItem != null)

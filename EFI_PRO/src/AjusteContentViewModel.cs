@@ -162,7 +162,7 @@ namespace EFI_PRO
             AbrirMapaCommand = new AsyncDelegateWithParameterCommand<string, int, EFI_PRO.Model.EFI>(AbrirMapa, onFinished: OnAbrirMapa, onError: OnAbrirMapaError);
             SaveCommand = new AsyncDelegateCommand<int>(Save, CanSave, onFinished: OnSaveFinish, onError: OnSaveError);
             SaveAsCommand = new AsyncDelegateCommand<int>(SaveAs, CanSaveAs, onFinished: OnSaveFinish, onError: OnSaveError);
-            UpdateMapCommand = new DelegateCommand(CoverterMap, CanUpdateMap);
+            UpdateMapCommand = new DelegateCommand(UpdateMap, CanUpdateMap);
             UpdateBaseMapsCommand = new AsyncDelegateCommand<int>(UpdateBaseMaps, onError: OnUpdateBaseMapsError);
             DeviceEFIServiceFactory.Instance.ServiceAvailable += OnServiceAvailable;
             DeviceEFIServiceFactory.Instance.ServiceUnavailable += OnServiceUnavailable;

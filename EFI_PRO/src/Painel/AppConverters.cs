@@ -124,10 +124,10 @@ namespace EFI_PRO.Painel
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            var sensor2Choice = value as SensorExterno3Choice? ?? default(SensorExterno3Choice);
+            var sensor3Choice = value as SensorExterno3Choice? ?? default(SensorExterno3Choice);
             var sensorLabel = PainelStrings.SensorExterno3Label + " ";
 
-            switch (sensor2Choice)
+            switch (sensor3Choice)
             {
                 case SensorExterno3Choice.Voltagem:
                     {
