@@ -36,7 +36,7 @@ namespace EFI_PRO
         public const string MapaEfiSenhaFileExtension = ".pmap";
 
         private bool _isCopyingMapaEfi;
-        private readonly byte[] _senha = new byte[4];
+        private readonly byte[] _senha = new byte[PasswordRequestViewModel.TamanhoSenha];
         private readonly IUIInteractionService _uiService;
 
         private PropertyObserver<ConfiguracoesInjecao> _configuracoesInjecaoObserver;
