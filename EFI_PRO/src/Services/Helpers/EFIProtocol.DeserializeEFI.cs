@@ -20,30 +20,30 @@ namespace EFI_PRO.Services.Helpers
 			var nome = "Ajuste";
 			var pontoRpm = new UInt16[NumLinhasMapas];
 			var pontoMap = new UInt16[NumColunasMap];
-			var pontoTempMotor = new UInt16[11];
-			var pontoTempAr = new UInt16[11];
-			var pontoTps = new UInt16[11];
-			var injecaoTps1 = new UInt16[NumLinhasMapas, 11];
-			var injecaoTps2 = new UInt16[NumLinhasMapas, 11];
+			var pontoTempMotor = new UInt16[NumColunasTemperatura];
+			var pontoTempAr = new UInt16[NumColunasTemperatura];
+			var pontoTps = new UInt16[NumColunasTps];
+			var injecaoTps1 = new UInt16[NumLinhasMapas, NumColunasTps];
+			var injecaoTps2 = new UInt16[NumLinhasMapas, NumColunasTps];
 			var injecaoMap1 = new UInt16[NumLinhasMapas, NumColunasMap];
 			var injecaoMap2 = new UInt16[NumLinhasMapas, NumColunasMap];
-			var injecaoTempMotor = new Byte[11];
-			var injecaoTempAr = new Byte[11];
+			var injecaoTempMotor = new Byte[NumColunasTemperatura];
+			var injecaoTempAr = new Byte[NumColunasTemperatura];
 			var injecaoRpm = new Byte[NumLinhasMapas];
-			var _injecaoSonda = new UInt16[6];
-			var injecaoBateria = new Byte[8];
-			var _injecaoCorrecaoTps = new Byte[11];
-			var _ponto = new UInt16[10];
+			var _injecaoSonda = new UInt16[NumColunasSonda];
+			var injecaoBateria = new Byte[NumColunasBateria];
+			var _injecaoCorrecaoTps = new Byte[NumColunasTps];
+			var defasagemIgnicao = new UInt16[NumColunasDefasagemIgnicao];
 
-			Byte partidaFrio = 0, partidaQuente = 0, tempQuente = 0, ventLigar = 0, ventDesligar = 0, marchaLentaPartida = 0, marchaLentaTemp = 0, marchaLentaTeste = 0, marchaLentaEnriq = 0, injRapidaPulsoMax = 0, injRapidaPulsoTotal = 0, injRapidaMotorFrio = 0, injTipoMotor = 0, injModo = 0, presMaxTurbo = 0, numCilindros = 0, injDeadtime = 0, cortDescAtraso = 0, mlPonto = 0, dwellInicial = 0, dwellFinal = 0, ignicaoSinal = 0, configuracoes = 0, limRotacao = 0, cortArrancadaEnrq = 0, tipoSensExt = 0, ajSensExt = 0, configuracoes2 = 0, lag2Pressao = 0, lag2Tempo = 0, lag2Injecao = 0, alinhFase = 0, faseComando = 0, checkPresMap = 0, checkTemp = 0, checkDesligaInjecao = 0, ventLigar2 = 0, ventDesligar2 = 0, tipoSensExt2 = 0, ajSensExt2 = 0, tipoSensExt3 = 0, ajSensExt3 = 0, nitroInjecao = 0, boosterModo = 0, boosterPressao1 = 0, boosterTempo1 = 0, boosterPressao2 = 0, boosterTempo2 = 0, boosterPressao3 = 0, boosterTempo3 = 0, comandoVarTps = 0, configuracoes3 = 0, checkOleo = 0, tempPartida = 0, enrqPartida = 0, dentesFonica = 0, faltaFonica = 0, velCtrlPonto = 0, atrCtrlPonto = 0, velMinPonto = 0, cortAquecimentoEnrq = 0, enrqEletrovent = 0, configuracoes4 = 0, tracaoModo = 0, corteArrancadaTps = 0, corteAquecimentoTps = 0, comandoVarFrequencia = 10, tracaoTempoTroca = 0, sensibilidadeSensorRotacao = 0, painelConectado = 0, ext1Ar = 17, ext2Ar = 17, ext3Ar = 17, tempoInjRapida = 0, varRapCarga = 0, desligaMotorAposTwoStep = 0, preCorteTempo = 0, antiLagTps = 0;
+			Byte partidaFrio = 0, partidaQuente = 0, tempQuente = 0, ventLigar = 0, ventDesligar = 0, marchaLentaPartida = 0, marchaLentaTemp = 0, marchaLentaTeste = 0, marchaLentaEnriq = 0, injRapidaPulsoMax = 0, injRapidaPulsoTotal = 0, injRapidaMotorFrio = 0, injTipoMotor = 0, injModo = 0, presMaxTurbo = 0, numCilindros = 0, injDeadtime = 0, cortDescAtraso = 0, mlPonto = 0, dwellInicial = 0, dwellFinal = 0, ignicaoSinal = 0, configuracoes = 0, limRotacao = 0, cortArrancadaEnrq = 0, tipoSensExt = 0, ajSensExt = 0, configuracoes2 = 0, lag2Pressao = 0, lag2Tempo = 0, lag2Injecao = 0, alinhFase = 0, faseComando = 0, checkPresMap = 0, checkTemp = 0, checkDesligaInjecao = 0, ventLigar2 = 0, ventDesligar2 = 0, tipoSensExt2 = 0, ajSensExt2 = 0, tipoSensExt3 = 0, ajSensExt3 = 0, nitroInjecao = 0, boosterModo = 0, boosterPressao1 = 0, boosterTempo1 = 0, boosterPressao2 = 0, boosterTempo2 = 0, boosterPressao3 = 0, boosterTempo3 = 0, comandoVarTps = 0, configuracoes3 = 0, checkOleo = 0, tempPartida = 0, enrqPartida = 0, dentesFonica = 0, faltaFonica = 0, velCtrlPonto = 0, atrCtrlPonto = 0, velMinPonto = 0, cortAquecimentoEnrq = 0, enrqEletrovent = 0, configuracoes4 = 0, tracaoModo = 0, corteArrancadaTps = 0, corteAquecimentoTps = 0, comandoVarFrequencia = 10, tracaoTempoTroca = 0, sensibilidadeSensorRotacao = 0, painelConectado = 0, ext1Ar = SensorExterno1.DefaultPressaoMaxima, ext2Ar = SensorExterno2.DefaultPressaoMaxima, ext3Ar = SensorExterno3.DefaultPressaoMaxima, tempoInjRapida = 0, varRapCarga = 0, desligaMotorAposTwoStep = 0, preCorteTempo = 0, antiLagTps = 0;
 			UInt16 marchaLentaRpm = 0, injRapidaRpmMax = 0, cortDescRpm = 0, grauJanela = 0, maxRotacao = 0, rotacaoShiftLight = 0, tps1OffsetBaixo = 0, tps1OffsetAlto = 0, offsetDistr = 0, limRotacaoRpm = 0, cortArrancadaRpmInicial = 0, cortArrancadaPonto = 0, cortArrancadaRpmCorrecao = 0, ajRapidoInjA = 0, ajRapidoInjB = 0, ajRapidoIgnicaoTotal = 0, lag2Rotacao = 0, lag2Ponto = 0, alinhDente = 0, checkRpm = 0, rpmAquecimento = 0, nitroPonto = 0, boosterRpm1 = 0, boosterRpm2 = 0, boosterRpm3 = 0, comandoVarRpm = 0, dataloggerRpm = 0, cortAquecimentoPonto = 0, cortAquecimentoRpmCorrecao = 0, tracaoRpm = 0, preCorteRpm = 0;
-			UInt16[] cortArrancadaRpmEstagio = new UInt16[5], ctrlTracaoPonto = new UInt16[5];
-			Byte[] cortArrancadaTempoEstagio = new Byte[5], ctrlTracaoTempo = new Byte[5];
-			var injecaoTps3 = new UInt16[1, 11];
+			UInt16[] cortArrancadaRpmEstagio = new UInt16[NumEstagiosCorteArrancadaRpm], ctrlTracaoPonto = new UInt16[NumEstagiosControleTracaoPonto];
+			Byte[] cortArrancadaTempoEstagio = new Byte[NumEstagiosCorteArrancadaRpm], ctrlTracaoTempo = new Byte[NumEstagiosControleTracaoPonto];
+			var injecaoTps3 = new UInt16[1, NumColunasTps];
 			var injecaoMap3 = new UInt16[1, NumColunasMap];
-			UInt16[] mapaRpmSmp = new UInt16[NumLinhasMapas], mapaTpsSmp = new UInt16[11], mapaMapSmp = new UInt16[NumColunasMap], mapaTempSmp = new UInt16[11];
+			UInt16[] mapaRpmSmp = new UInt16[NumLinhasMapas], mapaTpsSmp = new UInt16[NumColunasTps], mapaMapSmp = new UInt16[NumColunasMap], mapaTempSmp = new UInt16[NumColunasTemperatura];
 
-			Byte[] precoMap = new Byte[NumColunasMap];
+			Byte[] injecaoCorrecaoMap = new Byte[NumColunasMap];
 			Byte posTwoStepCorrecaoInjecao = CoerceEnriquecimentoComNegativoBack(0), posTwoStepTempo = 0;
 			Byte[] extra = new Byte[0];
 
@@ -52,22 +52,22 @@ namespace EFI_PRO.Services.Helpers
 				nome = reader.ReadString(NomeAjusteSize, NomeFieldPath);
 				pontoRpm = reader.ReadUshorts(NumLinhasMapas, PontoRpmFieldPath);
 				pontoMap = reader.ReadUshorts(NumColunasMap, PontoMapFieldPath);
-				pontoTempMotor = reader.ReadUshorts(11, PontoTemperaturaMotorFieldPath);
-				pontoTempAr = reader.ReadUshorts(11, PontoTemperaturaArFieldPath);
-				pontoTps = reader.ReadUshorts(11, PontoTpsFieldPath);
+				pontoTempMotor = reader.ReadUshorts(NumColunasTemperatura, PontoTemperaturaMotorFieldPath);
+				pontoTempAr = reader.ReadUshorts(NumColunasTemperatura, PontoTemperaturaArFieldPath);
+				pontoTps = reader.ReadUshorts(NumColunasTps, PontoTpsFieldPath);
 
-				injecaoTps1 = reader.ReadUshorts(NumLinhasMapas, 11, InjecaoTps1FieldPath);
-				injecaoTps2 = reader.ReadUshorts(NumLinhasMapas, 11, InjecaoTps2FieldPath);
+				injecaoTps1 = reader.ReadUshorts(NumLinhasMapas, NumColunasTps, InjecaoTps1FieldPath);
+				injecaoTps2 = reader.ReadUshorts(NumLinhasMapas, NumColunasTps, InjecaoTps2FieldPath);
 				injecaoMap1 = reader.ReadUshorts(NumLinhasMapas, NumColunasMap, InjecaoMap1FieldPath);
 				injecaoMap2 = reader.ReadUshorts(NumLinhasMapas, NumColunasMap, InjecaoMap2FieldPath);
 
-				injecaoTempMotor = reader.ReadBytes(11, InjecaoTemperaturaMotorFieldPath);
-				injecaoTempAr = reader.ReadBytes(11, InjecaoTemperaturaArFieldPath);
+				injecaoTempMotor = reader.ReadBytes(NumColunasTemperatura, InjecaoTemperaturaMotorFieldPath);
+				injecaoTempAr = reader.ReadBytes(NumColunasTemperatura, InjecaoTemperaturaArFieldPath);
 				injecaoRpm = reader.ReadBytes(NumLinhasMapas, InjecaoRpmFieldPath);
 				reader.SkipBytes(1);
-				_injecaoSonda = reader.ReadUshorts(6, InjecaoSondaFieldPath);
-				injecaoBateria = reader.ReadBytes(8, InjecaoBateriaFieldPath);
-				_injecaoCorrecaoTps = reader.ReadBytes(11, InjecaoCorrecaoTpsFieldPath);
+				_injecaoSonda = reader.ReadUshorts(NumColunasSonda, InjecaoSondaFieldPath);
+				injecaoBateria = reader.ReadBytes(NumColunasBateria, InjecaoBateriaFieldPath);
+				_injecaoCorrecaoTps = reader.ReadBytes(NumColunasTps, InjecaoCorrecaoTpsFieldPath);
 
 				partidaFrio = reader.ReadByte(PartidaFrioFieldPath);
 				partidaQuente = reader.ReadByte(PartidaQuenteFieldPath);
@@ -111,8 +111,8 @@ namespace EFI_PRO.Services.Helpers
 				cortArrancadaRpmCorrecao = reader.ReadUInt16(CorteArrancadaRpmCorrecaoFieldPath);
 				cortArrancadaEnrq = reader.ReadByte(CorteArrancadaEnriquecimentoFieldPath);
 				reader.SkipBytes(1);
-				cortArrancadaRpmEstagio = reader.ReadUshorts(5, CorteArrancadaRpmEstagioFieldPath);
-				cortArrancadaTempoEstagio = reader.ReadBytes(5, CorteArrancadaTempoEstagioFieldPath);
+				cortArrancadaRpmEstagio = reader.ReadUshorts(NumEstagiosCorteArrancadaRpm, CorteArrancadaRpmEstagioFieldPath);
+				cortArrancadaTempoEstagio = reader.ReadBytes(NumEstagiosCorteArrancadaRpm, CorteArrancadaTempoEstagioFieldPath);
 				reader.SkipBytes(1);
 				ajRapidoInjA = reader.ReadUInt16(AjusteRapidoInjecaoAFieldPath);
 				ajRapidoInjB = reader.ReadUInt16(AjusteRapidoInjecaoBFieldPath);
@@ -163,7 +163,7 @@ namespace EFI_PRO.Services.Helpers
 				reader.ReadByte(TempoCorteFieldPath);
 				reader.ReadByte(TempoIntervaloFieldPath);
 
-				injecaoTps3 = reader.ReadUshorts(1, 11, InjecaoTps3FieldPath);
+				injecaoTps3 = reader.ReadUshorts(1, NumColunasTps, InjecaoTps3FieldPath);
 				injecaoMap3 = reader.ReadUshorts(1, NumColunasMap, InjecaoMap3FieldPath);
 
 				checkOleo = reader.ReadByte(CheckControlOleoFieldPath);
@@ -172,8 +172,8 @@ namespace EFI_PRO.Services.Helpers
 				dentesFonica = reader.ReadByte(DentesFonicaFieldPath);
 				faltaFonica = reader.ReadByte(FalhaFonicaFieldPath);
 				reader.SkipBytes(1);
-				ctrlTracaoPonto = reader.ReadUshorts(5, ControleTracaoPontoFieldPath);
-				ctrlTracaoTempo = reader.ReadBytes(5, ControleTracaoTempoFieldPath);
+				ctrlTracaoPonto = reader.ReadUshorts(NumEstagiosControleTracaoPonto, ControleTracaoPontoFieldPath);
+				ctrlTracaoTempo = reader.ReadBytes(NumEstagiosControleTracaoPonto, ControleTracaoTempoFieldPath);
 				reader.SkipBytes(1);
 				dataloggerRpm = reader.ReadUInt16(DataloggerRpmFieldPath);
 				velCtrlPonto = reader.ReadByte(VelocidadeControlePontoFieldPath);
@@ -193,7 +193,7 @@ namespace EFI_PRO.Services.Helpers
 				comandoVarFrequencia = reader.ReadByte(ComandoVariavelFrequenciaFieldPath);
 				tracaoTempoTroca = reader.ReadByte(TracaoTempoTrocaFieldPath);
 				sensibilidadeSensorRotacao = reader.ReadByte(SensibilidadeSensorRotacaoFieldPath);
-				_ponto = reader.ReadUshorts(10, DefasagemIgnicaoFieldPath);
+				defasagemIgnicao = reader.ReadUshorts(NumColunasDefasagemIgnicao, DefasagemIgnicaoFieldPath);
 				painelConectado = reader.ReadByte(PaienlConectadoFieldPath);
 
 				if (IsVersaoAnterior(device, versao))
@@ -210,9 +210,9 @@ namespace EFI_PRO.Services.Helpers
 				}
 
 				mapaRpmSmp = reader.ReadUshorts(NumLinhasMapas, EscalaRotacaoFieldPath);
-				mapaTpsSmp = reader.ReadUshorts(11, EscalaTpsFieldPath);
+				mapaTpsSmp = reader.ReadUshorts(NumColunasTps, EscalaTpsFieldPath);
 				mapaMapSmp = reader.ReadUshorts(NumColunasMap, EscalaMapFieldPath);
-				mapaTempSmp = reader.ReadUshorts(11, EscalaTemperaturaFieldPath);
+				mapaTempSmp = reader.ReadUshorts(NumColunasTemperatura, EscalaTemperaturaFieldPath);
 
 				tempoInjRapida = reader.ReadByte(TempoInjecaoRapidaFieldPath);
 				varRapCarga = reader.ReadByte(VariacaoCargaRapidaFieldPath);
@@ -222,7 +222,7 @@ namespace EFI_PRO.Services.Helpers
 				preCorteTempo = reader.ReadByte(PreCorteLimitadorTempoFieldPath);
 				antiLagTps = reader.ReadByte(AntiLagTpsAtivacaoFieldPath);
 
-				precoMap = reader.ReadBytes(NumColunasMap, InjecaoCorrecaoMapFieldPath);
+				injecaoCorrecaoMap = reader.ReadBytes(NumColunasMap, InjecaoCorrecaoMapFieldPath);
 				posTwoStepCorrecaoInjecao = reader.ReadByte(PosTwoStepCorrecaoInjecaoFieldPath);
 				posTwoStepTempo = reader.ReadByte(PosTwoStepTempoFieldPath);
 
@@ -275,7 +275,7 @@ namespace EFI_PRO.Services.Helpers
 			efi.CorrecaoInjecaoRPM = ConvertToMapaCorrecao(mapaRpmSmpConvertido, injecaoRpm);
 			efi.CorrecaoInjecaoBateria = ConvertToMapaCorrecaoBateria(injBateriaSmpConvertido, injecaoBateria);
 			efi.CorrecaoInjecaoTPS = ConvertToMapaCorrecao(mapaTpsSmpConvertido, _injecaoCorrecaoTps);
-			efi.CorrecaoInjecaoMAP = ConvertToMapaCorrecao(mapaMapSmpConvertido, precoMap);
+			efi.CorrecaoInjecaoMAP = ConvertToMapaCorrecao(mapaMapSmpConvertido, injecaoCorrecaoMap);
 
 			NotifyProgress(progress, progressFactory, 80);
 
@@ -330,9 +330,9 @@ namespace EFI_PRO.Services.Helpers
 			efi.CorrecaoSonda = ConvertToCorrecaoSonda(_injecaoSonda);
 			efi.InjecaoPartida = ConvertToInjecaoPartida(partidaFrio, partidaQuente, tempQuente);
 
-			var corPontoFiltrado = ConvertToPontoIgnicao(_ponto);
+			var corPontoFiltrado = ConvertToPontoIgnicao(defasagemIgnicao);
 
-			efi.MapaDefasagem = ConvertToMapaSimplificadoIgnicao( (Enumerable.Range(0, 10).Select(n => new RPM((ushort)(n * DivisorSondaMapa + DivisorSondaMapa))).ToList()), corPontoFiltrado);
+			efi.MapaDefasagem = ConvertToMapaSimplificadoIgnicao( (Enumerable.Range(0, NumColunasDefasagemIgnicao).Select(n => new RPM((ushort)(n * DivisorSondaMapa + DivisorSondaMapa))).ToList()), corPontoFiltrado);
 
 			efi.PainelCan = new Model.PainelCan((TipoPainelCan)painelConectado);
 			efi.Extra = extra;

@@ -244,13 +244,13 @@ namespace EFI_PRO.Services.Helpers
             writer.Write((byte)0x00);
 
             //DEBOUNCE (TEMPO MINIMO)RPM/TEMPORAL CORTE ARRANCADA PAGINA 0, seção 31, 32 e 33
-            var rotacoesCorteArrancada = new ushort[5];
+            var rotacoesCorteArrancada = new ushort[NumEstagiosCorteArrancadaRpm];
             rotacoesCorteArrancada[0] = efi.CorteArrancada.RotacaoInicioControle;
             rotacoesCorteArrancada[1] = efi.CorteArrancada.RotacaoFinalEstagio1;
             rotacoesCorteArrancada[2] = efi.CorteArrancada.RotacaoFinalControle;
             writer.Write(rotacoesCorteArrancada);
 
-            var temposCorteArrancada = new byte[5];
+            var temposCorteArrancada = new byte[NumEstagiosCorteArrancadaRpm];
             temposCorteArrancada[0] = CoerceTempoCorteArracandaBack(efi.CorteArrancada.TempoInicial);
             temposCorteArrancada[1] = CoerceTempoCorteArracandaBack(efi.CorteArrancada.TempoFinalEstagio1);
             temposCorteArrancada[2] = CoerceTempoCorteArracandaBack(efi.CorteArrancada.TempoFinal);
