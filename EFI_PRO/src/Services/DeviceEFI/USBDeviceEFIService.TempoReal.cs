@@ -20,7 +20,7 @@ namespace EFI_PRO.Services.DeviceEFI
             {
                 var observerInjRpm = new PropertyObserver<RPM>(injecao1.Linha);
                 observerInjRpm.RegisterHandler(n => n.Rotacoes, n => OnPropertyChanged(n, "EscalaRotacao",
-                    tempoRealRequest, m => (ushort)m.Rotacoes, GetIndexOf(mapaEFI.MapaInjecaoTPSCollection[0], n)));
+                    tempoRealRequest, m => m.Rotacoes, GetIndexOf(mapaEFI.MapaInjecaoTPSCollection[0], n)));
                 _observers.Add(observerInjRpm);
             }
 
@@ -63,12 +63,11 @@ namespace EFI_PRO.Services.DeviceEFI
                 foreach (var celula in pontoRpm.AsGenericEnumerable())
                 {
                     var observerPtRpm = new PropertyObserver<OperablePontoIgnicao>(celula.Data);
-                    var pontoRpm1 = pontoRpm;
                     observerPtRpm.RegisterHandler(n => n.Ponto,
                         n =>
                             OnPropertyChanged(n, "PontoRPM", tempoRealRequest,
-                                m => EFIProtocol.CoercePontoIgnicaoBack(((PontoIgnicao) m).Ponto),
-                                GetIndexOf(pontoRpm1, n))
+                                m => EFIProtocol.CoercePontoIgnicaoBack(m.Ponto),
+                                GetIndexOf(pontoRpm, n))
                         );
                     _observers.Add(observerPtRpm);
                 }
@@ -79,12 +78,11 @@ namespace EFI_PRO.Services.DeviceEFI
                 foreach (var celula in pontoMAP.AsGenericEnumerable())
                 {
                     var observerPtMap = new PropertyObserver<OperablePontoIgnicao>(celula.Data);
-                    var pontoRpm1 = pontoMAP;
                     observerPtMap.RegisterHandler(n => n.Ponto,
                         n =>
                             OnPropertyChanged(n, "PontoMAP", tempoRealRequest,
-                                m => EFIProtocol.CoercePontoIgnicaoBack(((PontoIgnicao) m).Ponto),
-                                GetIndexOf(pontoRpm1, n))
+                                m => EFIProtocol.CoercePontoIgnicaoBack(m.Ponto),
+                                GetIndexOf(pontoMAP, n))
                         );
                     _observers.Add(observerPtMap);
                 }
@@ -95,12 +93,11 @@ namespace EFI_PRO.Services.DeviceEFI
                 foreach (var celula in pontoTempMotor.AsGenericEnumerable())
                 {
                     var observerPtTemp = new PropertyObserver<OperablePontoIgnicao>(celula.Data);
-                    var pontoRpm1 = pontoTempMotor;
                     observerPtTemp.RegisterHandler(n => n.Ponto,
                         n =>
                             OnPropertyChanged(n, "PontoTemperaturaMotor", tempoRealRequest,
-                                m => EFIProtocol.CoercePontoIgnicaoBack(((PontoIgnicao) m).Ponto),
-                                GetIndexOf(pontoRpm1, n))
+                                m => EFIProtocol.CoercePontoIgnicaoBack(m.Ponto),
+                                GetIndexOf(pontoTempMotor, n))
                         );
                     _observers.Add(observerPtTemp);
                 }
@@ -111,12 +108,11 @@ namespace EFI_PRO.Services.DeviceEFI
                 foreach (var celula in pontoTempAr.AsGenericEnumerable())
                 {
                     var observerPtTemp = new PropertyObserver<OperablePontoIgnicao>(celula.Data);
-                    var pontoRpm1 = pontoTempAr;
                     observerPtTemp.RegisterHandler(n => n.Ponto,
                         n =>
                             OnPropertyChanged(n, "PontoTemperaturaAr", tempoRealRequest,
-                                m => EFIProtocol.CoercePontoIgnicaoBack(((PontoIgnicao) m).Ponto),
-                                GetIndexOf(pontoRpm1, n))
+                                m => EFIProtocol.CoercePontoIgnicaoBack(m.Ponto),
+                                GetIndexOf(pontoTempAr, n))
                         );
                     _observers.Add(observerPtTemp);
                 }
@@ -127,12 +123,11 @@ namespace EFI_PRO.Services.DeviceEFI
                 foreach (var celula in pontoTps.AsGenericEnumerable())
                 {
                     var observerPtTps = new PropertyObserver<OperablePontoIgnicao>(celula.Data);
-                    var pontoRpm1 = pontoTps;
                     observerPtTps.RegisterHandler(n => n.Ponto,
                         n =>
                             OnPropertyChanged(n, "PontoTPS", tempoRealRequest,
-                                m => EFIProtocol.CoercePontoIgnicaoBack(((PontoIgnicao) m).Ponto),
-                                GetIndexOf(pontoRpm1, n))
+                                m => EFIProtocol.CoercePontoIgnicaoBack(m.Ponto),
+                                GetIndexOf(pontoTps, n))
                         );
                     _observers.Add(observerPtTps);
                 }
@@ -145,12 +140,11 @@ namespace EFI_PRO.Services.DeviceEFI
                 {
                     var observerInjTps = new PropertyObserver<AlternableTempoInjecao>(celula.Data);
 
-                    var injecao2 = injecao1;
                     observerInjTps.RegisterHandler(n => n.Tempo,
                         n => OnPropertyChanged(n, "InjecaoTPS1", tempoRealRequest,
-                            m => EFIProtocol.CoerceTempoInjecaoBack(((TempoInjecao) m).Tempo),
-                            GetIndexOf(mapaEFI.MapaInjecaoTPSCollection[0], injecao2),
-                            GetIndexOf(injecao2, n))
+                            m => EFIProtocol.CoerceTempoInjecaoBack(m.Tempo),
+                            GetIndexOf(mapaEFI.MapaInjecaoTPSCollection[0], injecao1),
+                            GetIndexOf(injecao1, n))
                         );
                     _observers.Add(observerInjTps);
                 }
@@ -162,12 +156,11 @@ namespace EFI_PRO.Services.DeviceEFI
                 {
                     var observerInjTps = new PropertyObserver<AlternableTempoInjecao>(celula.Data);
 
-                    var injecao2 = injecao1;
                     observerInjTps.RegisterHandler(n => n.Tempo,
                         n => OnPropertyChanged(n, "InjecaoTPS2", tempoRealRequest,
-                            m => EFIProtocol.CoerceTempoInjecaoBack(((TempoInjecao) m).Tempo),
-                            GetIndexOf(mapaEFI.MapaInjecaoTPSCollection[1], injecao2),
-                            GetIndexOf(injecao2, n))
+                            m => EFIProtocol.CoerceTempoInjecaoBack(m.Tempo),
+                            GetIndexOf(mapaEFI.MapaInjecaoTPSCollection[1], injecao1),
+                            GetIndexOf(injecao1, n))
                         );
                     _observers.Add(observerInjTps);
                 }
@@ -179,12 +172,11 @@ namespace EFI_PRO.Services.DeviceEFI
                 {
                     var observerInjTps = new PropertyObserver<AlternableTempoInjecao>(celula.Data);
 
-                    var injecao2 = injecao1;
                     observerInjTps.RegisterHandler(n => n.Tempo,
                         n => OnPropertyChanged(n, "InjecaoTPS3", tempoRealRequest,
-                            m => EFIProtocol.CoerceTempoInjecaoBack(((TempoInjecao) m).Tempo),
-                            GetIndexOf(mapaEFI.MapaInjecaoTPSCollection[2], injecao2),
-                            GetIndexOf(injecao2, n))
+                            m => EFIProtocol.CoerceTempoInjecaoBack(m.Tempo),
+                            GetIndexOf(mapaEFI.MapaInjecaoTPSCollection[2], injecao1),
+                            GetIndexOf(injecao1, n))
                         );
                     _observers.Add(observerInjTps);
                 }
@@ -196,12 +188,11 @@ namespace EFI_PRO.Services.DeviceEFI
                 {
                     var observerInjMap = new PropertyObserver<AlternableTempoInjecao>(celula.Data);
 
-                    var injecao2 = injecao1;
                     observerInjMap.RegisterHandler(n => n.Tempo,
                         n => OnPropertyChanged(n, "InjecaoMAP1", tempoRealRequest,
-                            m => EFIProtocol.CoerceTempoInjecaoBack(((TempoInjecao) m).Tempo),
-                            GetIndexOf(mapaEFI.MapaInjecaoMAPCollection[0], injecao2),
-                            GetIndexOf(injecao2, n))
+                            m => EFIProtocol.CoerceTempoInjecaoBack(m.Tempo),
+                            GetIndexOf(mapaEFI.MapaInjecaoMAPCollection[0], injecao1),
+                            GetIndexOf(injecao1, n))
                         );
                     _observers.Add(observerInjMap);
                 }
@@ -213,12 +204,11 @@ namespace EFI_PRO.Services.DeviceEFI
                 {
                     var observerInjMap = new PropertyObserver<AlternableTempoInjecao>(celula.Data);
 
-                    var injecao2 = injecao1;
                     observerInjMap.RegisterHandler(n => n.Tempo,
                         n => OnPropertyChanged(n, "InjecaoMAP2", tempoRealRequest,
-                            m => EFIProtocol.CoerceTempoInjecaoBack(((TempoInjecao) m).Tempo),
-                            GetIndexOf(mapaEFI.MapaInjecaoMAPCollection[1], injecao2),
-                            GetIndexOf(injecao2, n))
+                            m => EFIProtocol.CoerceTempoInjecaoBack(m.Tempo),
+                            GetIndexOf(mapaEFI.MapaInjecaoMAPCollection[1], injecao1),
+                            GetIndexOf(injecao1, n))
                         );
                     _observers.Add(observerInjMap);
                 }
@@ -230,12 +220,11 @@ namespace EFI_PRO.Services.DeviceEFI
                 {
                     var observerInjMap = new PropertyObserver<AlternableTempoInjecao>(celula.Data);
 
-                    var injecao2 = injecao1;
                     observerInjMap.RegisterHandler(n => n.Tempo,
                         n => OnPropertyChanged(n, "InjecaoMAP3", tempoRealRequest,
-                            m => EFIProtocol.CoerceTempoInjecaoBack(((TempoInjecao) m).Tempo),
-                            GetIndexOf(mapaEFI.MapaInjecaoMAPCollection[2], injecao2),
-                            GetIndexOf(injecao2, n))
+                            m => EFIProtocol.CoerceTempoInjecaoBack(m.Tempo),
+                            GetIndexOf(mapaEFI.MapaInjecaoMAPCollection[2], injecao1),
+                            GetIndexOf(injecao1, n))
                         );
                     _observers.Add(observerInjMap);
                 }
@@ -246,11 +235,10 @@ namespace EFI_PRO.Services.DeviceEFI
                 foreach (var celula in injecao1.AsGenericEnumerable())
                 {
                     var observerInjTemperatura = new PropertyObserver<OperableCorrecao>(celula.Data);
-                    var injecao2 = injecao1;
                     observerInjTemperatura.RegisterHandler(n => n.Porcentagem,
                         n => OnPropertyChanged(n, "InjecaoTemperaturaMotor", tempoRealRequest,
-                            m => EFIProtocol.CoercePorcentagemBack(((Correcao) m).Porcentagem),
-                            GetIndexOf(injecao2, n))
+                            m => EFIProtocol.CoercePorcentagemBack(m.Porcentagem),
+                            GetIndexOf(injecao1, n))
                         );
                     _observers.Add(observerInjTemperatura);
                 }
@@ -261,11 +249,10 @@ namespace EFI_PRO.Services.DeviceEFI
                 foreach (var celula in injecao1.AsGenericEnumerable())
                 {
                     var observerInjTemperaturaAr = new PropertyObserver<OperableCorrecao>(celula.Data);
-                    var injecao2 = injecao1;
                     observerInjTemperaturaAr.RegisterHandler(n => n.Porcentagem,
                         n => OnPropertyChanged(n, "InjecaoTemperaturaAr", tempoRealRequest,
-                            m => EFIProtocol.CoercePorcentagemBack(((Correcao) m).Porcentagem),
-                            GetIndexOf(injecao2, n))
+                            m => EFIProtocol.CoercePorcentagemBack(m.Porcentagem),
+                            GetIndexOf(injecao1, n))
                         );
                     _observers.Add(observerInjTemperaturaAr);
                 }
@@ -276,11 +263,10 @@ namespace EFI_PRO.Services.DeviceEFI
                 foreach (var celula in injecao1.AsGenericEnumerable())
                 {
                     var observerInjRpm = new PropertyObserver<OperableCorrecao>(celula.Data);
-                    var injecao2 = injecao1;
                     observerInjRpm.RegisterHandler(n => n.Porcentagem,
                         n => OnPropertyChanged(n, "InjecaoRPM", tempoRealRequest,
-                            m => EFIProtocol.CoercePorcentagemBack(((Correcao) m).Porcentagem),
-                            GetIndexOf(injecao2, n))
+                            m => EFIProtocol.CoercePorcentagemBack(m.Porcentagem),
+                            GetIndexOf(injecao1, n))
                         );
                     _observers.Add(observerInjRpm);
                 }
@@ -291,11 +277,10 @@ namespace EFI_PRO.Services.DeviceEFI
                 foreach (var celula in injecao1.AsGenericEnumerable())
                 {
                     var observerInjBateria = new PropertyObserver<OperableCorrecaoBateria>(celula.Data);
-                    var injecao2 = injecao1;
                     observerInjBateria.RegisterHandler(n => n.Tempo,
                         n => OnPropertyChanged(n, "InjecaoBateria", tempoRealRequest,
-                            m => EFIProtocol.CoerceCorrecaoBateriaBack(((CorrecaoBateria) m).Tempo),
-                            GetIndexOf(injecao2, n))
+                            m => EFIProtocol.CoerceCorrecaoBateriaBack(m.Tempo),
+                            GetIndexOf(injecao1, n))
                         );
                     _observers.Add(observerInjBateria);
                 }
@@ -306,11 +291,10 @@ namespace EFI_PRO.Services.DeviceEFI
                 foreach (var celula in injecao1.AsGenericEnumerable())
                 {
                     var observerInjTps = new PropertyObserver<OperableCorrecao>(celula.Data);
-                    var injecao2 = injecao1;
                     observerInjTps.RegisterHandler(n => n.Porcentagem,
                         n => OnPropertyChanged(n, "InjecaoCorrecaoTPS", tempoRealRequest,
-                            m => EFIProtocol.CoercePorcentagemBack(((Correcao) m).Porcentagem),
-                            GetIndexOf(injecao2, n))
+                            m => EFIProtocol.CoercePorcentagemBack(m.Porcentagem),
+                            GetIndexOf(injecao1, n))
                         );
                     _observers.Add(observerInjTps);
                 }
@@ -321,11 +305,10 @@ namespace EFI_PRO.Services.DeviceEFI
                 foreach (var celula in injecao1.AsGenericEnumerable())
                 {
                     var observerInjMap = new PropertyObserver<OperableCorrecao>(celula.Data);
-                    var injecao2 = injecao1;
                     observerInjMap.RegisterHandler(n => n.Porcentagem,
                         n => OnPropertyChanged(n, "InjecaoCorrecaoMAP", tempoRealRequest,
-                            m => EFIProtocol.CoercePorcentagemBack(((Correcao) m).Porcentagem),
-                            GetIndexOf(injecao2, n))
+                            m => EFIProtocol.CoercePorcentagemBack(m.Porcentagem),
+                            GetIndexOf(injecao1, n))
                         );
                     _observers.Add(observerInjMap);
                 }
@@ -724,7 +707,7 @@ namespace EFI_PRO.Services.DeviceEFI
             observerCheckControl.RegisterHandler(n => n.AvisoTemperaturaMotor,
                 n => OnPropertyChanged(n, "CheckControlTemperatura",
                     tempoRealRequest,
-                    m => (byte)(m.AvisoTemperaturaMotor + 20))
+                    m => (byte)(m.AvisoTemperaturaMotor + EFIProtocol.SomadorAvisoTemperaturaMotor))
                 );
 
             observerCheckControl.RegisterHandler(n => n.DesligarMotorPressaoOleoMenor,
@@ -1136,7 +1119,7 @@ namespace EFI_PRO.Services.DeviceEFI
 
             observerBoosterEstagio1.RegisterHandler(n => n.RPM,
                 n => OnPropertyChanged(n, "BoosterRPM1",
-                    tempoRealRequest, m => (ushort)m.RPM)
+                    tempoRealRequest, m => m.RPM)
                 );
 
             observerBoosterEstagio1.RegisterHandler(n => n.Tempo,
@@ -1155,7 +1138,7 @@ namespace EFI_PRO.Services.DeviceEFI
 
             observerBoosterEstagio2.RegisterHandler(n => n.RPM,
                 n => OnPropertyChanged(n, "BoosterRPM2",
-                    tempoRealRequest, m => (ushort)m.RPM)
+                    tempoRealRequest, m => m.RPM)
                 );
 
             observerBoosterEstagio2.RegisterHandler(n => n.Tempo,
@@ -1174,7 +1157,7 @@ namespace EFI_PRO.Services.DeviceEFI
 
             observerBoosterEstagio3.RegisterHandler(n => n.RPM,
                 n => OnPropertyChanged(n, "BoosterRPM3",
-                    tempoRealRequest, m => (ushort)m.RPM)
+                    tempoRealRequest, m => m.RPM)
                 );
 
             observerBoosterEstagio3.RegisterHandler(n => n.Tempo,
@@ -1242,17 +1225,16 @@ namespace EFI_PRO.Services.DeviceEFI
             foreach (var celula in mapaEFI.ControleTracaoPonto.Estagios)
             {
                 var observerControleTracaoPontoEstagio = new PropertyObserver<EFI_PRO.Model.EstagioControleTracaoPonto>(celula);
-                var estagio1 = celula;
                 observerControleTracaoPontoEstagio.RegisterHandler(n => n.Correcao,
                     n => OnPropertyChanged(n, "ControleTracaoPonto",
                         tempoRealRequest, m => EFIProtocol.CoercePontoIgnicaoBack(m.Correcao),
-                        GetIndexOf(mapaEFI.ControleTracaoPonto.Estagios, estagio1))
+                        GetIndexOf(mapaEFI.ControleTracaoPonto.Estagios, celula))
                     );
 
                 observerControleTracaoPontoEstagio.RegisterHandler(n => n.Tempo,
                     n => OnPropertyChanged(n, "ControleTracaoTempo",
                         tempoRealRequest, m => EFIProtocol.CoerceTempoControleTracaoPontoBack(m.Tempo),
-                        GetIndexOf(mapaEFI.ControleTracaoPonto.Estagios, estagio1))
+                        GetIndexOf(mapaEFI.ControleTracaoPonto.Estagios, celula))
                     );
 
                 _observers.Add(observerControleTracaoPontoEstagio);
