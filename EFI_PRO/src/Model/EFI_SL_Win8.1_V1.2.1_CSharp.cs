@@ -421,8 +421,8 @@ namespace EFI_PRO.Model
 
 		public static readonly decimal DefaultAvisoExcessoPressao = MinimoAvisoExcessoPressao;
 		
-		public static readonly decimal MinimoAvisoTemperaturaMotor = (decimal)EFI_PRO.Settings.EFISettings.Default.GetTemperature(0);
-		public static readonly decimal MaximoAvisoTemperaturaMotor = (decimal)EFI_PRO.Settings.EFISettings.Default.GetTemperature(180);
+		public static readonly decimal MinimoAvisoTemperaturaMotor = EFI_PRO.Settings.EFISettings.Default.GetTemperature(0);
+		public static readonly decimal MaximoAvisoTemperaturaMotor = EFI_PRO.Settings.EFISettings.Default.GetTemperature(180);
 
 		public static readonly decimal DefaultAvisoTemperaturaMotor = MinimoAvisoTemperaturaMotor;
 		
@@ -445,10 +445,10 @@ namespace EFI_PRO.Model
 		#endregion
 
 		#region Fields
-		private ushort _avisoExcessoRotacao = 900;
+		private ushort _avisoExcessoRotacao = DefaultAvisoExcessoRotacao;
 		private decimal _avisoExcessoPressao = DefaultAvisoExcessoPressao;
 		private decimal _avisoTemperaturaMotor = DefaultAvisoTemperaturaMotor;
-		private byte _avisoInjetorAberto = 10;
+		private byte _avisoInjetorAberto = DefaultAvisoInjetorAberto;
 		private decimal _desligarMotorPressaoOleoMenor = DefaultDesligarMotorPressaoOleoMenor;
 		private ushort _rotacaoShiftLight = DefaultRotacaoShiftLight;
 		#endregion
