@@ -198,9 +198,9 @@ namespace EFI_PRO.Services.Helpers
 
 				if (IsVersaoAnterior(device, versao))
 				{
-					ext1Ar = (byte)decimal.Truncate((decimal)(reader.ReadByte(Externo1PressaoMaximaFieldPath) / 10));
-					ext2Ar = (byte)decimal.Truncate((decimal)(reader.ReadByte(Externo2PressaoMaximaFieldPath) / 10));
-					ext3Ar = (byte)decimal.Truncate((decimal)(reader.ReadByte(Externo3PressaoMaximaFieldPath) / 10));
+					ext1Ar = (byte)decimal.Truncate(reader.ReadByte(Externo1PressaoMaximaFieldPath) / 10);
+					ext2Ar = (byte)decimal.Truncate(reader.ReadByte(Externo2PressaoMaximaFieldPath) / 10);
+					ext3Ar = (byte)decimal.Truncate(reader.ReadByte(Externo3PressaoMaximaFieldPath) / 10);
 				}
 				else
 				{

@@ -307,13 +307,13 @@ namespace EFI_PRO.Services.Helpers
             writer.Write((byte)efi.Booster.Modo);
             writer.Write(CoercePressaoBoosterBack(efi.Booster.Estagios[0].Pressao));
             writer.Write(CoerceTempoBoosterBack(efi.Booster.Estagios[0].Tempo));
-            writer.Write((ushort)efi.Booster.Estagios[0].RPM);
+            writer.Write(efi.Booster.Estagios[0].RPM);
             writer.Write(CoercePressaoBoosterBack(efi.Booster.Estagios[1].Pressao));
             writer.Write(CoerceTempoBoosterBack(efi.Booster.Estagios[1].Tempo));
-            writer.Write((ushort)efi.Booster.Estagios[1].RPM);
+            writer.Write(efi.Booster.Estagios[1].RPM);
             writer.Write(CoercePressaoBoosterBack(efi.Booster.Estagios[2].Pressao));
             writer.Write(CoerceTempoBoosterBack(efi.Booster.Estagios[2].Tempo));
-            writer.Write((ushort)efi.Booster.Estagios[2].RPM);
+            writer.Write(efi.Booster.Estagios[2].RPM);
             writer.Write(efi.ComandoVariavel.Rotacao);
             writer.Write(efi.ComandoVariavel.AtivarTPSEm);
 
